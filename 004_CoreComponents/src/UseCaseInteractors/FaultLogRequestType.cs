@@ -1,0 +1,14 @@
+namespace CoreComponents.UseCaseInteractors
+{
+    /// <summary>
+    /// Fault log request kinds, from starting and stopping a read to listing entries and saving.
+    /// </summary>
+    public enum FaultLogRequestType
+    {
+        StartRead,
+        StopRead,
+        IdentifyClient,
+        EnumerateLogEntries,
+        Save
+    }
+}

@@ -1,0 +1,10 @@
+namespace CoreComponents.UseCaseInteractors
+{
+    /// <summary>
+    /// Only READ is defined.
+    /// </summary>
+    public enum ParameterViewRequestRequestType
+    {
+        READ
+    }
+}

@@ -1,0 +1,13 @@
+namespace CoreComponents.UseCaseInteractors
+{
+    /// <summary>
+    /// Each value picks one set of counters to reset.
+    /// </summary>
+    public enum ResetType
+    {
+        MinorService,
+        MajorService,
+        RunTimeData,
+        DriveHistory,
+    }
+}

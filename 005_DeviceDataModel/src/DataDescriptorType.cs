@@ -1,0 +1,13 @@
+namespace DeviceDataModel
+{
+    public enum DataDescriptorType
+    {
+        /// <summary>
+        /// Being first gives DEFAULT the value 0, so unset descriptors read as DEFAULT.
+        /// </summary>
+        DEFAULT, // Must always be the first item in this list!
+        UINT,
+        ENUM,
+        STRING
+    }
+}

@@ -1,0 +1,14 @@
+namespace TalneRa
+{
+    using System;
+
+    /// <summary>
+    /// TimeStamp is nullable here, unlike the other entities.
+    /// </summary>
+    public class FileType
+    {
+        public System.Guid ID { get; set; }
+        public string Type { get; set; }
+        public Nullable<System.DateTime> TimeStamp { get; set; }
+    }
+}

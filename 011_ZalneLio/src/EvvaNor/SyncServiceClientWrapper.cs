@@ -1,0 +1,55 @@
+using ZalneLio;
+using System;
+using System.Threading.Tasks;
+
+namespace EvvaNor
+{
+    /// <summary>
+    /// Thin adapter over the generated SOAP client. It unwraps each response body into the raw XML
+    /// string, which the controller deserializes.
+    /// </summary>
+    public class SyncServiceClientWrapper
+    {
+        private ServiceNewSoapClient _serviceClient;
+
+        public SyncServiceClientWrapper()
+        {
+            // The endpoint comes from the named configuration entry, so the address and binding
+            // are set outside this class.
+            _serviceClient = new ServiceNewSoapClient(ServiceNewSoapClient.EndpointConfiguration.ServiceNewSoap);
+        }
+
+        public async Task<string> SyncAsnEXTParamaterSetAsString()
+        {
+            var result = await _serviceClient.SyncAsnEXTParamaterSetAsStringAsync();
+            return result.Body.SyncAsnEXTParamaterSetAsStringResult;
+        }
+
+        public async Task<string> FileTypeWithDataAsString()
+        {
+            var result = await _serviceClient.FileTypeWithDataAsStringAsync();
+            return result.Body.FileTypeWithDataAsStringResult;
+        }
+
+        public async Task<string> FileDataInformationWithOutDataAsString()
+        {
+            var result = await _serviceClient.FileDataInformationWithOutDataAsStringAsync();
+            return result.Body.FileDataInformationWithOutDataAsStringResult;
+        }
+
+        public async Task<string> FileDataInformationWithDataAsString(Guid fileDataIDGuid)
+        {
+            // The service takes the file id as text. Guid.ToString gives the hyphenated "D"
+            // format, for example 00000000-0000-0000-0000-000000000000.
+            var result = await _serviceClient.FileDataInformationWithDataAsStringAsync(fileDataIDGuid.ToString());
+            return result.Body.FileDataInformationWithDataAsStringResult;
+        }
+
+        public async Task<string> SyncAsnEXTEmbeddedSoftwareAsString()
+        {
+            var result = await _serviceClient.SyncAsnEXTEmbeddedSoftwareAsStringAsync();
+            return result.Body.SyncAsnEXTEmbeddedSoftwareAsStringResult;
+        }
+
+    }
+}

@@ -1,0 +1,8 @@
+namespace ModbusDeviceInterfaces
+{
+    public interface IModbusWriteRequest : IModbusRequest
+    {
+        ushort StartAddress { get; set; }
+        ushort[] DataToWrite { get; set; }
+    }
+}
