@@ -14,6 +14,22 @@ namespace DeviceDataModel
 		public string restriction { get; set; }
 	}
 
+	/// <summary>
+	/// One user parameter as the user parameter config file defines it.
+	/// </summary>
+	public class DataParamModel
+	{
+		public string name { get; set; }
+		public ushort address { get; set; }
+		public List<EnumeratedValueInRange> values { get; set; } = new List<EnumeratedValueInRange>();
+		public string type { get; set; }
+		public string units { get; set; }
+		public string conversion { get; set; }
+		public string reference { get; set; }
+		public ushort decimal_places { get; set; }
+		public float scale_factor { get; set; } = 1.0f;
+	}
+
 	public class UserParameterDefinitionModel
 	{
 		/// <summary>

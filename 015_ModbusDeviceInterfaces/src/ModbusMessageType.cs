@@ -9,6 +9,7 @@ namespace ModbusDeviceInterfaces
         /// Request to read a register.
         /// </summary>
         ReadHoldingRegister,
+        ReadHoldingRegisters = ReadHoldingRegister,
         /// <summary>
         /// Request to read an input register.
         /// </summary>
@@ -25,6 +26,7 @@ namespace ModbusDeviceInterfaces
         /// Request to write to multiple holding registers.
         /// </summary>
         WriteHoldingRegisters,
+        WriteHoldingRegistersMulti = WriteHoldingRegisters,
         /// <summary>
         /// Request to write a file record.
         /// </summary>

@@ -37,18 +37,18 @@ namespace SerialComms
                 // back as LinkParity.None.
                 switch (_parity)
                 {
-                    case Parity.Odd: return LinkParity.Odd;
-                    case Parity.Even: return LinkParity.Even;
-                    case Parity.None: default: return LinkParity.None;
+                    case System.IO.Ports.Parity.Odd: return LinkParity.Odd;
+                    case System.IO.Ports.Parity.Even: return LinkParity.Even;
+                    case System.IO.Ports.Parity.None: default: return LinkParity.None;
                 }
             }
             private set
             {
                 switch (value)
                 {
-                    case LinkParity.Odd: _parity = Parity.Odd; break;
-                    case LinkParity.Even: _parity = Parity.Even; break;
-                    case LinkParity.None: default: _parity = Parity.None; break;
+                    case LinkParity.Odd: _parity = System.IO.Ports.Parity.Odd; break;
+                    case LinkParity.Even: _parity = System.IO.Ports.Parity.Even; break;
+                    case LinkParity.None: default: _parity = System.IO.Ports.Parity.None; break;
                 }
             }
         }
@@ -61,20 +61,20 @@ namespace SerialComms
                 // OnePointFive has no LinkStopBits match and reads back as None.
                 switch (_stopBits)
                 {
-                    case StopBits.One: return LinkStopBits.One;
-                    case StopBits.Two: return LinkStopBits.Two;
-                    case StopBits.None: default: return LinkStopBits.None;
+                    case System.IO.Ports.StopBits.One: return LinkStopBits.One;
+                    case System.IO.Ports.StopBits.Two: return LinkStopBits.Two;
+                    case System.IO.Ports.StopBits.None: default: return LinkStopBits.None;
                 }
             }
             private set
             {
                 switch (value)
                 {
-                    case LinkStopBits.One: _stopBits = StopBits.One; break;
-                    case LinkStopBits.Two: _stopBits = StopBits.Two; break;
+                    case LinkStopBits.One: _stopBits = System.IO.Ports.StopBits.One; break;
+                    case LinkStopBits.Two: _stopBits = System.IO.Ports.StopBits.Two; break;
                     // Note that System.IO.Ports rejects StopBits.None, so creating a port with
                     // this value throws inside Open and Open returns false.
-                    case LinkStopBits.None: default: _stopBits = StopBits.None; break;
+                    case LinkStopBits.None: default: _stopBits = System.IO.Ports.StopBits.None; break;
                 }
             }
         }

@@ -1,4 +1,5 @@
 using ModbusMaster;
+using SystemLogger;
 
 namespace ModbusFramework.Master
 {
@@ -8,6 +9,13 @@ namespace ModbusFramework.Master
 	/// </summary>
 	public class ModbusMasterFactory : IModbusMasterFactory
 	{
+		private readonly ISystemLogWrapper _logger;
+
+		public ModbusMasterFactory(ISystemLogWrapper logger)
+		{
+			_logger = logger;
+		}
+
 		/// <summary>
 		/// Create a new instance of a class implementing the IModbusMaster interface and return it
 		/// </summary>
@@ -16,7 +24,7 @@ namespace ModbusFramework.Master
 		{
 			// Every call returns a new, uninitialised master, so each channel gets its own
 			// instance that the caller must Init.
-			return new ModbusMasterWrapper();
+			return new ModbusMasterWrapper(_logger);
 		}
 	}
 }

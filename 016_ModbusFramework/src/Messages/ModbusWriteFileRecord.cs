@@ -23,10 +23,7 @@ namespace ModbusFramework.Messages
 		/// </summary>
 		public ModbusMessageType MessageType
 		{
-			// Requests of this type report the read-file-record message type even though they
-			// carry values to write, so any dispatch keyed on MessageType treats them as file
-			// record reads.
-			get { return ModbusMessageType.ReadFileRecord; }
+			get { return ModbusMessageType.WriteFileRecord; }
 		}
 
 		/// <summary>

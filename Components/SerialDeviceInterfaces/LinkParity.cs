@@ -1,0 +1,12 @@
+namespace SerialDeviceInterfaces
+{
+    /// <summary>
+    /// Parity of a serial link, apart from any serial port library.
+    /// </summary>
+    public enum LinkParity
+    {
+        None,
+        Odd,
+        Even
+    }
+}

@@ -1,0 +1,4 @@
+// Declared so that the using of this namespace in DeviceDataModel resolves; it holds no types.
+namespace SystemLogger.Common
+{
+}

@@ -1,0 +1,87 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+
+namespace Tests
+{
+    /// <summary>
+    /// A serial line for one test: a socat pseudo-terminal pair whose end Port the program opens,
+    /// with the pump stand-in answering on the other end unless the line is made without a pump.
+    /// </summary>
+    public sealed class PumpLine : IDisposable
+    {
+        private readonly Process _socat;
+        private readonly Process _pump;
+
+        public string Port { get; }
+
+        public PumpLine(bool withPump = true)
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "nst2-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Port = Path.Combine(folder, "A");
+            var pumpEnd = Path.Combine(folder, "B");
+            _socat = Start("socat", $"pty,raw,echo=0,link={Port} pty,raw,echo=0,link={pumpEnd}");
+            WaitFor(() => File.Exists(Port) && File.Exists(pumpEnd));
+            if (withPump)
+            {
+                var serving = new ManualResetEventSlim();
+                _pump = Start("dotnet", $"{Path.Combine(RepositoryRoot, "stubs", "PumpSimulator", "bin", BuildConfiguration, "net10.0", "PumpSimulator.dll")} {pumpEnd}");
+                _pump.OutputDataReceived += (sender, e) => { if (e.Data == null || e.Data.Contains("serving")) serving.Set(); };
+                _pump.BeginOutputReadLine();
+                WaitFor(() => serving.IsSet);
+            }
+        }
+
+        public static string RepositoryRoot
+        {
+            get
+            {
+                var folder = AppContext.BaseDirectory;
+                while (!File.Exists(Path.Combine(folder, "nST2.sln")))
+                {
+                    folder = Path.GetDirectoryName(folder.TrimEnd(Path.DirectorySeparatorChar));
+                }
+                return folder;
+            }
+        }
+
+#if DEBUG
+        private const string BuildConfiguration = "Debug";
+#else
+        private const string BuildConfiguration = "Release";
+#endif
+
+        private static Process Start(string file, string arguments)
+        {
+            var info = new ProcessStartInfo(file, arguments) { RedirectStandardOutput = true, UseShellExecute = false };
+            return Process.Start(info);
+        }
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            var deadline = DateTime.Now.AddSeconds(20);
+            while (!condition())
+            {
+                if (DateTime.Now > deadline)
+                {
+                    throw new TimeoutException("The serial line did not come up.");
+                }
+                Thread.Sleep(20);
+            }
+        }
+
+        public void Dispose()
+        {
+            foreach (var process in new[] { _pump, _socat })
+            {
+                if (process != null && !process.HasExited)
+                {
+                    process.Kill(true);
+                    process.WaitForExit();
+                }
+            }
+        }
+    }
+}
