@@ -52,7 +52,7 @@ namespace Tests.Comms
 
             for (int i = 0; i < 3; i++)
             {
-                Assert.Equal(0, exceeded.Count);
+                Assert.Empty(exceeded);
                 controller.ReadData(PumpAddress, line.Port, transaction.TransactionId, 0, 1);
                 Assert.True(errors.Wait(Wait));
             }
