@@ -3,6 +3,10 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 
+// Every Modbus master in a process shares one lock, so serial tests running side by side would
+// wait on each other's timeouts: the tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     /// <summary>
@@ -16,18 +20,20 @@ namespace Tests
 
         public string Port { get; }
 
-        public PumpLine(bool withPump = true)
+        /// <param name="port">The path of the program's end; a new temporary one when not given</param>
+        /// <param name="dataFile">The pump's data file; the stand-in's own when not given</param>
+        public PumpLine(bool withPump = true, string port = null, string dataFile = null)
         {
             var folder = Path.Combine(Path.GetTempPath(), "nst2-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            Port = Path.Combine(folder, "A");
+            Port = port ?? Path.Combine(folder, "A");
             var pumpEnd = Path.Combine(folder, "B");
             _socat = Start("socat", $"pty,raw,echo=0,link={Port} pty,raw,echo=0,link={pumpEnd}");
             WaitFor(() => File.Exists(Port) && File.Exists(pumpEnd));
             if (withPump)
             {
                 var serving = new ManualResetEventSlim();
-                _pump = Start("dotnet", $"{Path.Combine(RepositoryRoot, "stubs", "PumpSimulator", "bin", BuildConfiguration, "net10.0", "PumpSimulator.dll")} {pumpEnd}");
+                _pump = Start("dotnet", $"{Path.Combine(RepositoryRoot, "stubs", "PumpSimulator", "bin", BuildConfiguration, "net10.0", "PumpSimulator.dll")} {pumpEnd} {dataFile}");
                 _pump.OutputDataReceived += (sender, e) => { if (e.Data == null || e.Data.Contains("serving")) serving.Set(); };
                 _pump.BeginOutputReadLine();
                 WaitFor(() => serving.IsSet);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using ConnectionManager.Resources;
 using ConnectionManagerInterfaces;
@@ -99,14 +100,14 @@ namespace ConnectionManager
             List<Action<IEnumerable<DeviceData>>>   devicesAvailableHandlersCopy = new List<Action<IEnumerable<DeviceData>>>(_devicesAvailableHandlers);
             List<DeviceData>                        availableDevices = new List<DeviceData>(_availableDevices.Values);
 
-            // Each handler gets the full list, not only the new device. BeginInvoke only queues
-            // the call, so each await finishes before the handler has run, and handler exceptions
-            // never reach here.
+            // Each handler gets the full list, not only the new device. The call is only queued
+            // on the thread pool, so each await finishes before the handler has run, and handler
+            // exceptions never reach here.
             foreach(var handler in devicesAvailableHandlersCopy)
             {
                 await Task.Run(() =>
                 {
-                    return handler.BeginInvoke(availableDevices, null, null);
+                    return ThreadPool.QueueUserWorkItem<IEnumerable<DeviceData>>(handler, availableDevices, false);
                 });
             }
         }

@@ -311,7 +311,7 @@ namespace ConnectionManager
                 {
                     // Queued asynchronously, so exceptions thrown inside a handler do not make
                     // this pass fail.
-                    handler.BeginInvoke(_activeDevice, null, null);
+                    ThreadPool.QueueUserWorkItem(handler, _activeDevice, false);
                 }
                 
                 notificationSent = true;

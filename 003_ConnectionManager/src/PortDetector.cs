@@ -48,9 +48,9 @@ namespace ConnectionManager
             bool error = false;
 
             IList<string> ports = new List<string>();
-            using (var session = CimSession.Create(null))
+            try
             {
-                try
+                using (var session = CimSession.Create(null))
                 {
                     var ciList = session.QueryInstances(ROOT_CIMV2_MODEL, QUERY_TYPE, WMI_QUERY);
                     if (ciList != null)
@@ -67,10 +67,10 @@ namespace ConnectionManager
                         }
                     }
                 }
-                catch
-                {
-                    error = true;
-                }
+            }
+            catch
+            {
+                error = true;
             }
 
             // If the query fails or finds no FTDI ports, all ports named by the serial driver are

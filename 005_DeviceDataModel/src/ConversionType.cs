@@ -7,6 +7,9 @@ namespace DeviceDataModel
     {
         NONE,
         PERCENTAGE,
-        WATTS
+        WATTS,
+        None = NONE,
+        Percentage = PERCENTAGE,
+        Power = WATTS
     }
 }

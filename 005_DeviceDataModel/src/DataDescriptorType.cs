@@ -8,6 +8,9 @@ namespace DeviceDataModel
         DEFAULT, // Must always be the first item in this list!
         UINT,
         ENUM,
-        STRING
+        STRING,
+        UInt = UINT,
+        Enum = ENUM,
+        String = STRING
     }
 }
