@@ -40,6 +40,15 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// The pump stops answering: its stand-in is ended and the line stays open.
+        /// </summary>
+        public void StopPump()
+        {
+            _pump.Kill(true);
+            _pump.WaitForExit();
+        }
+
         public static string RepositoryRoot
         {
             get

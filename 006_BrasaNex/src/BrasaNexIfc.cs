@@ -2,6 +2,8 @@ using System;
 using DeviceDataModel;
 using DeviceDataModel.FaultLog;
 using ModbusDeviceInterfaces;
+using DeviceDataModel.History;
+using DeviceDataModel.Identity;
 
 namespace BrasaNex
 {

@@ -6,6 +6,8 @@ using DeviceDataModel;
 using DeviceDataModel.FaultLog;
 using ConnectionManagerInterfaces;
 using SystemLogger;
+using DeviceDataModel.History;
+using DeviceDataModel.Identity;
 
 namespace BrasaNex
 {

@@ -1,4 +1,3 @@
-using ConnectionManagerInterfaces.Model;
 using DeviceDataModel;
 using DeviceDataModel.FaultLog;
 using BrasaNex.ExtensionMethods;
@@ -8,6 +7,8 @@ using PumpDataInterfaces;
 using SystemLogger;
 using System;
 using System.Collections.Generic;
+using DeviceDataModel.History;
+using DeviceDataModel.Identity;
 
 namespace BrasaNex
 {

@@ -18,6 +18,14 @@ namespace CalriZa
         T_Fsv,
         A_Fsv,
         P_Fsv,
-        Angle_Fsv
+        Angle_Fsv,
+        UnScaled = None,
+        Frequency = F_Fsv,
+        Voltage = V_Fsv,
+        Current = I_Fsv,
+        Temperature = T_Fsv,
+        Analogue = A_Fsv,
+        Power = P_Fsv,
+        Angle = Angle_Fsv
     }
 }

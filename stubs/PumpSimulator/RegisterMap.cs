@@ -16,11 +16,20 @@ namespace PumpSimulator
         [JsonProperty("length")] public int? Length;
     }
 
-    // The whole data file: { "slaveAddress": 1, "registers": [ blocks ] }.
+    // Paged registers: writing n to register "select" shows entries[n] from "address" on.
+    public class PageBlock
+    {
+        [JsonProperty("select")] public ushort Select;
+        [JsonProperty("address")] public ushort Address;
+        [JsonProperty("entries")] public List<List<ushort>> Entries = new List<List<ushort>>();
+    }
+
+    // The whole data file: { "slaveAddress": 1, "registers": [ blocks ], "pages": [ pages ] }.
     public class PumpData
     {
         [JsonProperty("slaveAddress")] public byte SlaveAddress = 1;
         [JsonProperty("registers")] public List<RegisterBlock> Registers = new List<RegisterBlock>();
+        [JsonProperty("pages")] public List<PageBlock> Pages = new List<PageBlock>();
     }
 
     public class RegisterMap
@@ -33,7 +42,7 @@ namespace PumpSimulator
         public static RegisterMap Load(string path)
         {
             PumpData data = JsonConvert.DeserializeObject<PumpData>(File.ReadAllText(path));
-            RegisterMap map = new RegisterMap { SlaveAddress = data.SlaveAddress };
+            RegisterMap map = new RegisterMap { SlaveAddress = data.SlaveAddress, _pages = data.Pages ?? new List<PageBlock>() };
             foreach (RegisterBlock block in data.Registers ?? new List<RegisterBlock>())
             {
                 List<ushort> values = block.Values ?? TextToRegisters(block.Text ?? "");
@@ -63,7 +72,16 @@ namespace PumpSimulator
 
         public ushort Read(ushort address) => Registers[address];
 
-        public void Write(ushort address, ushort value) => Registers[address] = value;
+        public void Write(ushort address, ushort value)
+        {
+            Registers[address] = value;
+            foreach (PageBlock page in _pages)
+                if (page.Select == address && value < page.Entries.Count)
+                    for (int i = 0; i < page.Entries[value].Count; i++)
+                        Registers[(ushort)(page.Address + i)] = page.Entries[value][i];
+        }
+
+        private List<PageBlock> _pages;
 
         public void WriteRecord(ushort file, ushort record, byte[] data) => FileRecords[(file, record)] = data;
     }

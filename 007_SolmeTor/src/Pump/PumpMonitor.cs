@@ -310,7 +310,8 @@ namespace SolmeTor.Pump
             var newSequence = new Sequence
             {
                 Id = ResourceStrings.ParamsViewSequenceId,
-                Operations = new List<Operation>()
+                Operations = new List<Operation>(),
+                Pumps = new List<DeviceDataModel.Pump>(_parameterHandler.RelevantDevices)
             };
             foreach (var param in parameterList)
                 newSequence.Operations.Add(new Operation { Register = param, Type = "read" });
