@@ -63,9 +63,9 @@ namespace Tests
         }
 
 #if DEBUG
-        private const string BuildConfiguration = "Debug";
+        public const string BuildConfiguration = "Debug";
 #else
-        private const string BuildConfiguration = "Release";
+        public const string BuildConfiguration = "Release";
 #endif
 
         private static Process Start(string file, string arguments)

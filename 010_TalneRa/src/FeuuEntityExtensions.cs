@@ -14,10 +14,10 @@ namespace TalneRa
     {
         #region FileType
         /// <summary>
-        /// The entity FileType is the unqualified name; the data object type must be fully
-        /// qualified because both share the name FileType.
+        /// The entity is FileTypeEntity: Entity Framework matches entity classes to the model by
+        /// name alone across the whole assembly, and the data object FileType would match too.
         /// </summary>
-        public static FeuuData.DataObjects.FileType ToDataObject(this FileType fileType)
+        public static FeuuData.DataObjects.FileType ToDataObject(this FileTypeEntity fileType)
         {
             FeuuData.DataObjects.FileType feuuFileType = new FeuuData.DataObjects.FileType();
 
@@ -34,9 +34,9 @@ namespace TalneRa
             return feuuFileType;
         }
 
-        public static FileType ToEntity(this FeuuData.DataObjects.FileType fileType)
+        public static FileTypeEntity ToEntity(this FeuuData.DataObjects.FileType fileType)
         {
-            FileType feuuFileType = new FileType();
+            FileTypeEntity feuuFileType = new FileTypeEntity();
 
             return ToEntity(fileType, feuuFileType);
         }
@@ -45,7 +45,7 @@ namespace TalneRa
         /// place. Every mapped field is overwritten, ID included, so the source must carry the
         /// entity's own ID.
         /// </summary>
-        public static FileType ToEntity(this FeuuData.DataObjects.FileType fileType, FileType entity)
+        public static FileTypeEntity ToEntity(this FeuuData.DataObjects.FileType fileType, FileTypeEntity entity)
         {
             // Checked before the source null test, so a null entity throws even when the source is
             // null too.

@@ -5,7 +5,7 @@ namespace TalneRa
     /// <summary>
     /// TimeStamp is nullable here, unlike the other entities.
     /// </summary>
-    public class FileType
+    public class FileTypeEntity
     {
         public System.Guid ID { get; set; }
         public string Type { get; set; }

@@ -22,7 +22,7 @@ namespace TalneRa
         }
 
         public DbSet<FileData> FileDatas { get; set; }
-        public DbSet<FileType> FileTypes { get; set; }
+        public DbSet<FileTypeEntity> FileTypes { get; set; }
         public DbSet<EmbeddedSoftware> EmbeddedSoftwares { get; set; }
         public DbSet<ParameterInformation> ParameterInformations { get; set; }
 

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxravikData.API;
-using IxravikData.DataObjects;
+using FeuuData.API;
+using FeuuData.DataObjects;
 
 namespace TalneRa
 {
@@ -34,7 +34,7 @@ namespace TalneRa
             return true;
         }
 
-        public Guid UpdateFileTypeByID(IxravikData.DataObjects.FileType item)
+        public Guid UpdateFileTypeByID(FeuuData.DataObjects.FileType item)
         {
             Guid retguid;
 
@@ -70,7 +70,7 @@ namespace TalneRa
         /// <summary>
         /// Creates the file type and will overwrite if already exists
         /// </summary>
-        public Guid CreateFileType(IxravikData.DataObjects.FileType item)
+        public Guid CreateFileType(FeuuData.DataObjects.FileType item)
         {
             Guid retguid;
 
@@ -105,7 +105,7 @@ namespace TalneRa
             return retguid;
         }
 
-        public IxravikData.DataObjects.FileType GetFileTypeByID(Guid id)
+        public FeuuData.DataObjects.FileType GetFileTypeByID(Guid id)
         {
             using (var db = new IxravikEntities(this.nameOrConnectionString))
 
@@ -125,7 +125,7 @@ namespace TalneRa
         }
 
 
-        public List<IxravikData.DataObjects.FileType> GetFileTypes()
+        public List<FeuuData.DataObjects.FileType> GetFileTypes()
         {
             using (var db = new IxravikEntities(this.nameOrConnectionString))
 
@@ -137,7 +137,7 @@ namespace TalneRa
             }
         }
 
-        public Guid UpdateFileTypeByGuid(IxravikData.DataObjects.FileType item)
+        public Guid UpdateFileTypeByGuid(FeuuData.DataObjects.FileType item)
         {
             Guid retguid;
 
@@ -154,7 +154,7 @@ namespace TalneRa
             }
         }
 
-        public Guid InsertFileTypeWithTimeStampSet(IxravikData.DataObjects.FileType item)
+        public Guid InsertFileTypeWithTimeStampSet(FeuuData.DataObjects.FileType item)
         {
             Guid retguid;
 
@@ -193,7 +193,7 @@ namespace TalneRa
 
         #region File Functions
 
-        public Guid UpdateFileDataByGuid(IxravikData.DataObjects.FileData item)
+        public Guid UpdateFileDataByGuid(FeuuData.DataObjects.FileData item)
         {
             Guid retguid;
 
@@ -209,7 +209,7 @@ namespace TalneRa
             }
         }
 
-        public Guid InsertFileDataWithTimeStampSet(IxravikData.DataObjects.FileData item)
+        public Guid InsertFileDataWithTimeStampSet(FeuuData.DataObjects.FileData item)
         {
             Guid retguid;
 
@@ -258,7 +258,7 @@ namespace TalneRa
             return true;
         }
 
-        public Guid UpdateFileByID(IxravikData.DataObjects.FileData item)
+        public Guid UpdateFileByID(FeuuData.DataObjects.FileData item)
         {
             Guid retguid;
 
@@ -288,7 +288,7 @@ namespace TalneRa
         }
 
 
-        public Guid CreateFile(IxravikData.DataObjects.FileData item)
+        public Guid CreateFile(FeuuData.DataObjects.FileData item)
         {
             Guid retguid;
             using (var db = new IxravikEntities(this.nameOrConnectionString))
@@ -312,7 +312,7 @@ namespace TalneRa
             return retguid;
         }
 
-        public IxravikData.DataObjects.FileData GetFileByID(Guid id)
+        public FeuuData.DataObjects.FileData GetFileByID(Guid id)
         {
             using (var db = new IxravikEntities(this.nameOrConnectionString))
 
@@ -330,7 +330,7 @@ namespace TalneRa
         }
 
 
-        public List<IxravikData.DataObjects.FileData> GetFiles()
+        public List<FeuuData.DataObjects.FileData> GetFiles()
         {
             using (var db = new IxravikEntities(this.nameOrConnectionString))
 
@@ -340,7 +340,7 @@ namespace TalneRa
             }
         }
 
-        public List<IxravikData.DataObjects.FileData> GetFilesByFileType(Guid id)
+        public List<FeuuData.DataObjects.FileData> GetFilesByFileType(Guid id)
         {
             using (var db = new IxravikEntities(this.nameOrConnectionString))
 
@@ -356,12 +356,12 @@ namespace TalneRa
         /// The projection runs after ToList, so Data is still read from the database, only left out
         /// of the result.
         /// </summary>
-        public List<IxravikData.DataObjects.FileData> GetFilesWithOutData()
+        public List<FeuuData.DataObjects.FileData> GetFilesWithOutData()
         {
             using (var db = new IxravikEntities(this.nameOrConnectionString))
             {
                 var query = db.FileDatas.ToList().OrderBy(o => o.FileName).Select(
-                    o => new IxravikData.DataObjects.FileData()
+                    o => new FeuuData.DataObjects.FileData()
                     {
                         GUID = o.Guid,
                         FileTypeGuid = o.FileTypeID,

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using IxravikData;
-using IxravikData.DataObjects;
-using IxravikDataInterfaces;
+using FeuuData;
+using FeuuData.DataObjects;
+using FeuuDataInterfaces;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using ZalneLio;
@@ -24,10 +24,10 @@ namespace EvvaNor
         private CancellationTokenSource _cancellationTokenSource;
         private CancellationToken _cancellationToken;
         private readonly SyncServiceClientWrapper _syncService;
-        private IxravikData.nEXTEmbeddedSoftwareBL _nEXTEmbeddedSoftwareBL;
-        private IxravikData.nEXTParameterInformationBL _nEXTParamInfoBL;
-        private IxravikData.FileDataBL _fileDataBL;
-        private IxravikData.FileTypeBL _fileTypeBL;
+        private FeuuData.nEXTEmbeddedSoftwareBL _nEXTEmbeddedSoftwareBL;
+        private FeuuData.nEXTParameterInformationBL _nEXTParamInfoBL;
+        private FeuuData.FileDataBL _fileDataBL;
+        private FeuuData.FileTypeBL _fileTypeBL;
 
         public event Action<SyncStage> OnError = e => { };
 
@@ -217,7 +217,7 @@ namespace EvvaNor
 
                 string xml = await _syncService.SyncAsnEXTParamaterSetAsString();
 
-                List<nEXTParameterInformation> RemotenEXTParameterInformationType = (List<IxravikData.DataObjects.nEXTParameterInformation>)serializer.Deserialize(new StringReader(xml));
+                List<nEXTParameterInformation> RemotenEXTParameterInformationType = (List<FeuuData.DataObjects.nEXTParameterInformation>)serializer.Deserialize(new StringReader(xml));
 
                 // Every local parameter set and its linked file is deleted before the remote list
                 // is applied. This runs in parallel, so the BL delete calls must tolerate
@@ -232,7 +232,7 @@ namespace EvvaNor
                 // remote item then goes down the insert branch.
                 localnEXTParameterInformationType = _nEXTParamInfoBL.GetnEXTParameterInformationList();
 
-                foreach (IxravikData.DataObjects.nEXTParameterInformation nEXTParameterInformation in RemotenEXTParameterInformationType)
+                foreach (FeuuData.DataObjects.nEXTParameterInformation nEXTParameterInformation in RemotenEXTParameterInformationType)
                 {
                     var targetItem = localnEXTParameterInformationType.Find(fti => fti.ID == nEXTParameterInformation.ID);
 

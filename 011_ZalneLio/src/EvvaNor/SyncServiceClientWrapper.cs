@@ -1,5 +1,6 @@
 using ZalneLio;
 using System;
+using System.Configuration;
 using System.Threading.Tasks;
 
 namespace EvvaNor
@@ -14,9 +15,12 @@ namespace EvvaNor
 
         public SyncServiceClientWrapper()
         {
-            // The endpoint comes from the named configuration entry, so the address and binding
-            // are set outside this class.
-            _serviceClient = new ServiceNewSoapClient(ServiceNewSoapClient.EndpointConfiguration.ServiceNewSoap);
+            // The binding is the generated one for the named endpoint. The appSettings key
+            // SyncServiceAddress, when set, replaces its built-in address.
+            string address = ConfigurationManager.AppSettings["SyncServiceAddress"];
+            _serviceClient = string.IsNullOrWhiteSpace(address)
+                ? new ServiceNewSoapClient(ServiceNewSoapClient.EndpointConfiguration.ServiceNewSoap)
+                : new ServiceNewSoapClient(ServiceNewSoapClient.EndpointConfiguration.ServiceNewSoap, address.Trim());
         }
 
         public async Task<string> SyncAsnEXTParamaterSetAsString()

@@ -9,7 +9,7 @@ namespace ZalneLio {
     internal class FileDataInformationWithDataAsStringRequest {
         
         /// <remarks/>
-        [System.ServiceModel.MessageBodyMemberAttribute(Name="FileDataInformationWithDataAsString", Namespace="http://vendor.example/", Order=0)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Name="FileDataInformationWithDataAsString", Namespace="http://syncservice.example/", Order=0)]
         public FileDataInformationWithDataAsStringRequestBody Body;
         
         /// <remarks/>
@@ -30,7 +30,7 @@ namespace ZalneLio {
     internal class FileDataInformationWithDataAsStringResponse {
         
         /// <remarks/>
-        [System.ServiceModel.MessageBodyMemberAttribute(Name="FileDataInformationWithDataAsStringResponse", Namespace="http://vendor.example/", Order=0)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Name="FileDataInformationWithDataAsStringResponse", Namespace="http://syncservice.example/", Order=0)]
         public FileDataInformationWithDataAsStringResponseBody Body;
         
         /// <remarks/>
@@ -51,7 +51,7 @@ namespace ZalneLio {
     internal class FileTypeWithDataAsStringRequest {
         
         /// <remarks/>
-        [System.ServiceModel.MessageBodyMemberAttribute(Name="FileTypeWithDataAsString", Namespace="http://vendor.example/", Order=0)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Name="FileTypeWithDataAsString", Namespace="http://syncservice.example/", Order=0)]
         public FileTypeWithDataAsStringRequestBody Body;
         
         /// <remarks/>
@@ -72,7 +72,7 @@ namespace ZalneLio {
     internal class FileTypeWithDataAsStringResponse {
         
         /// <remarks/>
-        [System.ServiceModel.MessageBodyMemberAttribute(Name="FileTypeWithDataAsStringResponse", Namespace="http://vendor.example/", Order=0)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Name="FileTypeWithDataAsStringResponse", Namespace="http://syncservice.example/", Order=0)]
         public FileTypeWithDataAsStringResponseBody Body;
         
         /// <remarks/>

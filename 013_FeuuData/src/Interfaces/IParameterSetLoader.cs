@@ -1,0 +1,10 @@
+namespace FeuuDataInterfaces
+{
+    /// <summary>
+    /// Reads a parameter set file and stores it.
+    /// </summary>
+    public interface IParameterSetLoader
+    {
+        InEXTParameterInformation Create(string path);
+    }
+}
