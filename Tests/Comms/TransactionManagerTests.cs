@@ -40,6 +40,19 @@ namespace Tests.Comms
             Assert.Null(_manager.ExtractNextTransactionRequest());
         }
 
+        [Fact]
+        public void TransactionsOfOnePriorityWaitingBehindTheActiveOneAreServedInTheirOrder()
+        {
+            var active = Register(TransactionPriority.High);
+            var activeRequest = Queue(active);
+            var firstRequest = Queue(Register(TransactionPriority.High));
+            var secondRequest = Queue(Register(TransactionPriority.High));
+
+            Assert.Same(activeRequest, _manager.ExtractNextTransactionRequest());
+            Assert.Same(firstRequest, _manager.ExtractNextTransactionRequest());
+            Assert.Same(secondRequest, _manager.ExtractNextTransactionRequest());
+        }
+
         [Theory]
         [InlineData(TransactionPriority.Background, TransactionPriority.Normal, true)]
         [InlineData(TransactionPriority.Normal, TransactionPriority.Low, false)]

@@ -488,7 +488,10 @@ namespace ModbusFramework.Transactions
                     if (pendingOperation.TransactionId != ActiveTransactionId)
                     {
                         // no ones in the queue so accept the first entry in the pending ops queue
-                        transactionCandidateId = pendingOperation.TransactionId;
+                        if (!highIsPresent && !standardIsPresent)
+                        {
+                            transactionCandidateId = pendingOperation.TransactionId;
+                        }
                         result = true;
                         
                         var transProirity = _transactionsCollection[pendingOperation.TransactionId].Priority;
