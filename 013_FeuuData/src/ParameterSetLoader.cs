@@ -65,8 +65,8 @@ namespace FeuuData
 				// The file is stored before the remaining keys are read, so a missing name or
 				// number key can leave a stored file with no parameter record.
 				parameterSetInfo = new DataObjects.nEXTParameterInformation(CreateFile(path, this.parameterSet, this.zero),
-						keyValues[this.parameterSetNumberKey],
 						keyValues[this.parameterSetNameKey],
+						keyValues[this.parameterSetNumberKey],
 						keyValues[this.generatedByKey],
 						keyValues[this.generatedOnKey],
 						new List<CompatiblePumpModel>{new CompatiblePumpModel("", "")},

@@ -18,5 +18,7 @@ namespace FeuuDataInterfaces
         List<CompatibleDriveFirmware> CompatibleDriveFirmwareList { get; set; }
         List<CompatibleDriveModule> CompatibleDriveModuleList { get; set; }
         DateTime TimeStamp { get; set; }
+        string Issue { get; }
+        string PartNumber { get; }
     }
 }
