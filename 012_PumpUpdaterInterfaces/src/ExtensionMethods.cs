@@ -32,6 +32,22 @@ namespace PumpUpdaterInterfaces
         ErrorDuringBeginUpdate,
         [DescriptionAttribute("Error during post-update processing")]
         ErrorDuringEndUpdate,
+        [DescriptionAttribute("Pump software update failed")]
+        UpdateProcessStateError,
+        // Other names the updaters and scanners use for the reasons above.
+        NoResponse = NoReply,
+        NullResponse = IncorrectMessage,
+        ErrorReply = IncorrectMessage,
+        ModbusProtocol = IncorrectMessage,
+        StatusReadError = StatusChange,
+        Uploader_Internal = StatusChange,
+        WriteFlashErase = FlashError,
+        NoAccessToUSBState = NoComPort,
+        FileCorrupt = FlashUpdateChecksumFailed,
+        NoFile = FailedToFindSoftwareFileToUpdate,
+        Internal = ErrorDuringBeginUpdate,
+        InitializationError = ErrorDuringBeginUpdate,
+        UpdateFinishingError = ErrorDuringEndUpdate,
     }
     /// <summary>
     /// Turns ErrorReason values into readable text for progress and error reporting.

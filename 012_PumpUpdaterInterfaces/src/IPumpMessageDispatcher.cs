@@ -12,7 +12,10 @@ namespace PumpUpdaterInterfaces
         RESET = 1,
         THREE = 3,
         SIX = 6,
-        NINE = 9
+        NINE = 9,
+        Reset = RESET,
+        UnlockFlash = NINE,
+        Go = SIX
     }
 
     /// <summary>

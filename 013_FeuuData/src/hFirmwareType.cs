@@ -13,7 +13,9 @@ namespace FeuuData
         DriveHeader = 5,
         DriveParameterSet = 6,
         NeuronNetworkBinary = 7,
-        NeuronApplicationImage = 8
+        NeuronApplicationImage = 8,
+        nEXT = DriveBinary,
+        nEXTParameterSet = DriveParameterSet
     }
 
     public enum FirmwareTypes

@@ -22,6 +22,8 @@ namespace ParamSetUpdater
             _messageDispatcher = new PumpMessageDispatcher(SLAVE_ADDRESS);
             _updateState = ParamSetUpdateState.Idle;
             _logger = logger;
+            // Its own errors go out through the notifier too, where the wrapper hears them.
+            OnUpdateError += updateProgressNotifier.NotifyUpdateError;
         }
 
         /// <summary>

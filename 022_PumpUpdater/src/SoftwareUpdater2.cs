@@ -59,7 +59,7 @@ namespace PumpUpdater
 			}
 			catch (UpdaterExpection)
 			{
-				notifier.NotifyUpdateError(ErrorReason.UpdateProcessStateError);
+				notifier.NotifyUpdateError(PumpUpdaterInterfaces.ErrorReason.UpdateProcessStateError);
 			}
 		}
 	}

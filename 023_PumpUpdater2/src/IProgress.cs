@@ -17,5 +17,8 @@ namespace PumpUpdater2
         DownloadDat,
         Failed,
         Complete,
+        FlashingBoot = DownloadBin,
+        FlashingCustomer = DownloadDat,
+        Rebooting = Complete,
     }
 }

@@ -8,7 +8,9 @@ namespace PumpUpdater2
         [Description("Pump failed to change mode")]
         StatusChange,
         [Description("Unknown error")]
-        Unknown
+        Unknown,
+        [Description("No reply from pump")]
+        NoResponse
     }
 
     public class UpdaterExpection : Exception

@@ -16,7 +16,8 @@ namespace PumpSimulator
         [JsonProperty("length")] public int? Length;
     }
 
-    // Paged registers: writing n to register "select" shows entries[n] from "address" on.
+    // Paged registers: writing n to register "select" shows entries[n] from "address" on; an
+    // empty entry, or n past the last, changes nothing. Several pages may share one "select".
     public class PageBlock
     {
         [JsonProperty("select")] public ushort Select;

@@ -52,14 +52,7 @@ namespace PumpUpdateManagers
             {
                 Close();
                 _updater = FindUpdater(Units.EepromParameterUpdaterType);
-                // Unlike the firmware path, the updater is opened before the handlers are
-                // registered, and errors are routed through HandleError rather than the event
-                // directly.
                 Open(_updater, _modbusDriver, slaveAddress);
-                _updateProgressNotifier.RegisterUpdateBeginHandler(OnUpdateBegin);
-                _updateProgressNotifier.RegisterUpdateProgressHandler(OnUpdateProgress);
-                _updateProgressNotifier.RegisterUpdateErrorHandler(HandleError);
-                _updateProgressNotifier.RegisterUpdateCompleteHandler(OnUpdateComplete);
                 // Parameter sets carry no second file, so null is passed in its place.
                 _updater.Update(data,null);
             }
@@ -93,19 +86,17 @@ namespace PumpUpdateManagers
             _modbusDriver = modbusDriver;
             _updateModuleSelector = moduleSelector;
             _updateProgressNotifier = progressNotifier;
+            // Registered once: the notifier keeps every handler it is given, so each update
+            // reaches the subscribers of the moment exactly once.
+            _updateProgressNotifier.RegisterUpdateBeginHandler((file, count) => OnUpdateBegin?.Invoke(file, count));
+            _updateProgressNotifier.RegisterUpdateProgressHandler((file, record, files) => OnUpdateProgress?.Invoke(file, record, files));
+            _updateProgressNotifier.RegisterUpdateErrorHandler(HandleError);
+            _updateProgressNotifier.RegisterUpdateCompleteHandler(() => OnUpdateComplete?.Invoke());
         }
 
-        /// <summary>
-        /// Handlers are registered before Open and Update so that a begin or error raised during
-        /// opening reaches subscribers.
-        /// </summary>
         private void UpdateFirmware(ISoftwareUpdater softwareUpdater, byte slaveAddress, byte[] binFile, byte[] dataFile)
         {
             _updater = softwareUpdater;
-            _updateProgressNotifier.RegisterUpdateBeginHandler(OnUpdateBegin);
-            _updateProgressNotifier.RegisterUpdateProgressHandler(OnUpdateProgress);
-            _updateProgressNotifier.RegisterUpdateErrorHandler(OnUpdateError);
-            _updateProgressNotifier.RegisterUpdateCompleteHandler(OnUpdateComplete);
             Open(_updater, _modbusDriver, slaveAddress);
             _updater.Update(binFile, dataFile);
         }

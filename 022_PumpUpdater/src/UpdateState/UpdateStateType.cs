@@ -12,7 +12,8 @@ namespace PumpUpdater.UpdateState
         FlashEraseMainState,
         FlashDownloadBinFileState,
         FlashDownloadDatFileState,
-        FlashCompleteState
+        FlashCompleteState,
+        GetId = Identify
     }
 
 }   
