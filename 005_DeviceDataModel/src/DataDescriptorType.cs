@@ -11,6 +11,8 @@ namespace DeviceDataModel
         STRING,
         UInt = UINT,
         Enum = ENUM,
-        String = STRING
+        String = STRING,
+        NUMERIC = UINT,
+        ENUMERATION = ENUM
     }
 }

@@ -7,7 +7,7 @@ namespace DeviceDataModel
         /// length.
         /// </summary>
         public static readonly string[] DisplayViewTextRepresentation = { "user_config", "op_history" };
-        public enum DisplayViewId { USER_CONFIGURATION, OPERATIONAL_HISTORY, }
+        public enum DisplayViewId { USER_CONFIGURATION, OPERATIONAL_HISTORY, UserConfiguration = USER_CONFIGURATION, OperationalHistory = OPERATIONAL_HISTORY }
 
         public static string GetDisplayViewTextRepresentation(DisplayViewId id)
         {

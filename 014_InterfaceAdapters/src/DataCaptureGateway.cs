@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Common;
 
 using DeviceDataModel;
-using DeviceDataModel.ConfigurationModel;
 
 using InterfaceAdapters.Resources;
 

@@ -11,7 +11,9 @@ namespace InterfaceAdapters
         DATA_PARAMETER_LOG,
         USER_CONFIGURATION,
         OPERATIONAL_HISTORY,
-        EXTENDED_HISTORY
+        EXTENDED_HISTORY,
+        DataLogging = DATA_PARAMETER_LOG,
+        DebugLogData = EXTENDED_HISTORY
     }
 
     /// <summary>

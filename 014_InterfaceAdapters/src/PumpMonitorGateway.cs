@@ -116,8 +116,8 @@ namespace InterfaceAdapters
         }
 
         /// <summary>
-        /// Each call while connected subscribes again. Calling twice without unsubscribing doubles
-        /// every event delivery.
+        /// Each call while connected drops the earlier subscription first, so every event is
+        /// delivered once.
         /// </summary>
         public void PumpMonitorSubscribe()
         {
@@ -125,6 +125,7 @@ namespace InterfaceAdapters
             {
                 if (_deviceConnected)
                 {
+                    PumpMonitorUnsubscribe();
                     _pumpMonitor.Start(1);
 
                     _pumpMonitor.OnDataCapture += PumpMonitor_OnDataCapture;
@@ -306,8 +307,7 @@ namespace InterfaceAdapters
         }
 
         /// <summary>
-        /// Marks the device as connected, then subscribes. Each device change subscribes again
-        /// without unsubscribing first.
+        /// Marks the device as connected, then subscribes afresh.
         /// </summary>
         public void ActiveDeviceHandler(DeviceData device)
         {

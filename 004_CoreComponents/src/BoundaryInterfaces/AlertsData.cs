@@ -11,7 +11,9 @@ namespace CoreComponents.BoundaryInterfaces
         WARNING = 1,
         FAULT = 2,
         SW_UPGRADE_OCCURRED = 3,
-        OTHER = 4
+        OTHER = 4,
+        WarningAlert = WARNING,
+        FaultAlert = FAULT
     }
 
     /// <summary>

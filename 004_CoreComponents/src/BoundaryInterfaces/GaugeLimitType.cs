@@ -8,6 +8,10 @@ namespace CoreComponents.BoundaryInterfaces
         LIMIT,
         MIN,
         MAX,
-        LIMIT_REFERENCE
+        LIMIT_REFERENCE,
+        LimitType = LIMIT,
+        Minimum = MIN,
+        Maximum = MAX,
+        LimitReference = LIMIT_REFERENCE
     }
 }

@@ -10,6 +10,11 @@ namespace CoreComponents.DomainEntities
         ParameterSet,
         FileType,
         FileData,
-        All
+        All,
+        FIRMWARE = Firmware,
+        PARAMETER_SET = ParameterSet,
+        FILE_TYPE = FileType,
+        FILE_DATA = FileData,
+        SYNC_ALL_DATA = All
     }
 }

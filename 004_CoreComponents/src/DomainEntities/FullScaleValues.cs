@@ -19,7 +19,16 @@ namespace CoreComponents.DomainEntities
             T_Fsv,
             A_Fsv,
             P_Fsv,
-            Angle_Fsv
+            Angle_Fsv,
+            Indeterminate = None,
+            Speed = Percent,
+            Frequency = F_Fsv,
+            Voltage = V_Fsv,
+            Current = I_Fsv,
+            Temperature = T_Fsv,
+            AnalogSignal = A_Fsv,
+            Power = P_Fsv,
+            Acceleration = Angle_Fsv
         }
 
         /// <summary>

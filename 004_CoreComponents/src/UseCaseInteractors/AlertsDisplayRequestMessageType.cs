@@ -6,6 +6,7 @@ namespace CoreComponents.UseCaseInteractors
     public enum AlertsDisplayRequestMessageType
     {
         PERFORM_ALERTS_PROCESSING,
-        STOP_ALERTS_PROCESSING
+        STOP_ALERTS_PROCESSING,
+        StartDataCapture = PERFORM_ALERTS_PROCESSING
     }
 }

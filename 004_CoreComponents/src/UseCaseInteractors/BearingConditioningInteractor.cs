@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using CoreComponents.BoundaryInterfaces;
 using ConnectionManagerInterfaces;
 using DeviceDataModel;
+using Identity = DeviceDataModel.Identity;
 using System.Timers;
 
 namespace CoreComponents.UseCaseInteractors

@@ -9,6 +9,9 @@ namespace CoreComponents.UseCaseInteractors
         StopRead,
         IdentifyClient,
         EnumerateLogEntries,
-        Save
+        Save,
+        ReadIdentityAndHistory = StartRead,
+        ReadFaultLog = StopRead,
+        EnumerateLog = EnumerateLogEntries
     }
 }

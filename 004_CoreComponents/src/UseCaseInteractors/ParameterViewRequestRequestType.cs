@@ -5,6 +5,7 @@ namespace CoreComponents.UseCaseInteractors
     /// </summary>
     public enum ParameterViewRequestRequestType
     {
-        READ
+        READ,
+        ReadParamData = READ
     }
 }

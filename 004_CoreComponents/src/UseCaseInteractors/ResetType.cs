@@ -9,5 +9,8 @@ namespace CoreComponents.UseCaseInteractors
         MajorService,
         RunTimeData,
         DriveHistory,
+        ResetMinor = MinorService,
+        ResetMajor = MajorService,
+        ResetRunTimeData = RunTimeData,
     }
 }

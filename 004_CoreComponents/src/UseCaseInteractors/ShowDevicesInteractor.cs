@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using System.Threading.Tasks;
 using ConnectionManagerInterfaces;
 using DeviceDataModel;
@@ -69,13 +70,13 @@ namespace CoreComponents.UseCaseInteractors
 			// handler through the detector itself.
 			if (availableDevices == null)
 			{
-				availableDevicesHandler.BeginInvoke(availableDevices, null, null);
+				ThreadPool.QueueUserWorkItem(availableDevicesHandler, availableDevices, false);
 			}
 			if(searchCompleteHandler != null)
 			{
-				// BeginInvoke runs the handler on a thread-pool thread, so callers must marshal to
+				// The handler is queued to a thread-pool thread, so callers must marshal to
 				// the UI themselves.
-				searchCompleteHandler.BeginInvoke(null, null);
+				ThreadPool.QueueUserWorkItem(_ => searchCompleteHandler());
 			}
 		}
 
@@ -86,7 +87,7 @@ namespace CoreComponents.UseCaseInteractors
 
 			if (searchCompleteHandler != null)
 			{
-				searchCompleteHandler.BeginInvoke(null, null);
+				ThreadPool.QueueUserWorkItem(_ => searchCompleteHandler());
 			}
 		}
 

@@ -7,6 +7,9 @@ namespace CoreComponents.UseCaseInteractors
     {
         READ_CONFIG = 0,
         WRITE_CONFIG,
-        READ_DEFAULTS
+        READ_DEFAULTS,
+        RequestTypeReadConfig = READ_CONFIG,
+        RequestTypeWriteConfig = WRITE_CONFIG,
+        RequestTypeReadDefaults = READ_DEFAULTS
     }
 }

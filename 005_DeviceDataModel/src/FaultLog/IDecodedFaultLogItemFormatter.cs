@@ -29,7 +29,7 @@ namespace DeviceDataModel.FaultLog
     /// Text and layout settings for decoded fault log entries. The Column and TabSize values are
     /// character positions and widths.
     /// </summary>
-    public interface IDecodedFaultLogItemFormatter
+    public interface IDecodedFaultLogItemFormatter : ICloneable
     {
         string BooleanFalseValue { get; }
 

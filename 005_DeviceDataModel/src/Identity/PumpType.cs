@@ -11,6 +11,8 @@ namespace DeviceDataModel.Identity
         nEXT_P3,
         nXDS,
         nRVi,
-        nXRi
+        nXRi,
+        MOM = nEXT_P2,
+        BrushlessController = MOM
     }
 }

@@ -202,7 +202,7 @@ namespace InterfaceAdapters.ExtensionMethods
         /// Yields chunks of nSize, and the last chunk may be shorter: 10 items give 4, 4, 2. An
         /// empty list yields nothing. nSize must be positive.
         /// </summary>
-        public static IEnumerable<List<T>> SplitList<T>(List<T> locations, int nSize = 4)
+        public static IEnumerable<List<T>> SplitList<T>(this List<T> locations, int nSize = 4)
         {
             for (int i = 0; i < locations.Count; i += nSize)
             {

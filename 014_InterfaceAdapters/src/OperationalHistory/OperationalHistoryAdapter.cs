@@ -88,7 +88,7 @@ namespace InterfaceAdapters.OperationalHistory
             {
                 try
                 {
-                    ushort value = item.SelectedValue;
+                    string value = item.SelectedValue;
                     ushort[] data = new ushort[1];
 
                     foreach (var display in _displayDataCollection)

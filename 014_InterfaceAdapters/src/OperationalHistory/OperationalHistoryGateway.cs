@@ -262,7 +262,7 @@ namespace InterfaceAdapters.OperationalHistory
         /// <param name="sequence">Extended History.</param>
         private void ReadExtendedHistoryAddresses(ExtendedHistory sequence)
         {
-            List<DeviceParameterProfile> deviceData = _settingsConfigReader.DeviceParameterConfig.DeviceParameters;
+            IEnumerable<DeviceParameterProfile> deviceData = _settingsConfigReader.DeviceParameterConfig.DeviceParameters;
             foreach (HistoryParams operation in sequence.HistoryParams)
             {
                 int address;

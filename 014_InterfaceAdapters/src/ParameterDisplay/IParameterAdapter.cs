@@ -1,7 +1,6 @@
 namespace InterfaceAdapters.ParameterDisplay
 {
     using CoreComponents.BoundaryInterfaces;
-    using DeviceDataModel.ProtocolLayer.Access;
     using InterfaceAdapters.Presenters;
     using System.Collections.ObjectModel;
 

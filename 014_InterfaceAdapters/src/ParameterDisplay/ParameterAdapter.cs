@@ -3,6 +3,7 @@ using ConnectionManagerInterfaces;
 using CoreComponents.BoundaryInterfaces;
 using CoreComponents.UseCaseInteractors;
 using DeviceDataModel;
+using Profile = DeviceDataModel.Profile;
 using InterfaceAdapters.Converters;
 using InterfaceAdapters.Presenters;
 using InterfaceAdapters.Resources;

@@ -1,6 +1,7 @@
 using ConfigurationSettingsInterfaces;
 using CoreComponents.BoundaryInterfaces;
 using DeviceDataModel;
+using Profile = DeviceDataModel.Profile;
 using ModbusDeviceInterfaces;
 using PumpDataInterfaces;
 using System;

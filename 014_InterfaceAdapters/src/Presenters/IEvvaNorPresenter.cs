@@ -19,7 +19,14 @@ namespace InterfaceAdapters.Presenters
         /// <summary>
         /// Stands for the whole sync rather than a single step.
         /// </summary>
-        All
+        All,
+
+        NONE = None,
+        SYNC_SOFTWARE = Firmware,
+        SYNC_PARAM_SETS = ParameterSet,
+        ADD_FILE_TYPES = FileType,
+        UPDATE_FILE_DATA = FileData,
+        COMPLETE = All
     }
 
     /// <summary>

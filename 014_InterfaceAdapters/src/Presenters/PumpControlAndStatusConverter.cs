@@ -14,7 +14,7 @@ namespace InterfaceAdapters.Presenters
         /// </summary>
         public PumpStatusData ConvertStatus(DeviceStatusRegister statusRegister)
         {
-            return new PumpStatusData(statusRegister);
+            return new PumpStatusData((DriveStatus)statusRegister);
         }
 
         /// <summary>
@@ -23,7 +23,7 @@ namespace InterfaceAdapters.Presenters
         /// </summary>
         public PresentationPumpStatusData ConvertStatus(DriveStatus statusRegister)
         {
-            return new PresentationPumpStatusData(statusRegister);
+            return new PresentationPumpStatusData((PresentationStatusRegister)statusRegister);
         }
     }
 }

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using ConfigurationSettingsInterfaces;
-using ConnectionManagerInterfaces.MessageHandlerCommon.Properties;
-using DeviceDataModel.Properties;
 using CoreComponents.UseCaseInteractors;
 using InterfaceAdapters.Presenters;
 using SystemLogger;
