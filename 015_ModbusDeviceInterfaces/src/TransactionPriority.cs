@@ -8,8 +8,8 @@ namespace ModbusDeviceInterfaces
     public enum TransactionPriority
     {
         Background,
-        Low,
         NORMAL,
+        Low = NORMAL,
         Normal = NORMAL,
         Standard = NORMAL,
         Medium,
