@@ -13,6 +13,7 @@ using DeviceDataModel.FaultLog;
 using ConnectionManagerInterfaces;
 using CoreComponents.DomainEntities;
 using Common;
+using FaultLogEntry = CoreComponents.DomainEntities.FaultLogEntry;
 
 namespace nST2.viewmodels
 {

@@ -7,6 +7,8 @@ using nST2.Resources;
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace nST2.viewmodels
 {
@@ -124,7 +126,7 @@ namespace nST2.viewmodels
             // Depends on the active device itself rather than isEnabled, and runs after the
             // no-device overwrite.
             if (!_accessControl.Current.Name.Equals(ResourceStrings.ReadonlyUser)
-                && _activeDevice != null && _activeDevice.PumpId == Identity.PumpType.BrushlessController)
+                && _activeDevice != null && _activeDevice.PumpId == DeviceDataModel.Identity.PumpType.BrushlessController)
             {
                 EnableBconTab = ResourceStrings.VisibleString;
             }
@@ -134,9 +136,9 @@ namespace nST2.viewmodels
             SelectedTab = 0;
         }
 
-        protected override void OnActivate()
+        protected override async Task OnActivateAsync(CancellationToken cancellationToken)
         {
-            base.OnActivate();
+            await base.OnActivateAsync(cancellationToken);
         }
 
         public bool SidebarCollapsed

@@ -21,7 +21,6 @@ namespace nST2.viewmodels
     using InterfaceAdapters.OperationalHistory;
     using InterfaceAdapters.Presenters;
     using InterfaceAdapters.UserAccess;
-    using Support.Utils;
     using Resources;
     using SystemLogger;
 
@@ -1158,9 +1157,9 @@ namespace nST2.viewmodels
         }
         #endregion
 
-        protected override void OnActivate()
+        protected override async Task OnActivateAsync(CancellationToken cancellationToken)
         {
-            base.OnActivate();
+            await base.OnActivateAsync(cancellationToken);
         }
     }
 }

@@ -10,7 +10,7 @@ using InterfaceAdapters.ParameterDisplay;
 using InterfaceAdapters.Presenters;
 using InterfaceAdapters.UserAccess;
 using nST2.Resources;
-using Syncfusion.Data.Extensions;
+using MoreLinq;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

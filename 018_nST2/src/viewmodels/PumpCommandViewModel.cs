@@ -6,7 +6,6 @@ using InterfaceAdapters.PumpControl;
 using InterfaceAdapters.PumpStatus;
 using ModbusDeviceInterfaces;
 using nST2.Resources;
-using nST2.viewmodels.Interfaces;
 using System;
 using System.ComponentModel.Design;
 using System.Runtime.CompilerServices;

@@ -4,7 +4,6 @@ using DeviceDataModel;
 using InterfaceAdapters.Presenters;
 using InterfaceAdapters.ShowPumpDetails;
 using nST2.Resources;
-using nST2.viewmodels.Interfaces;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq.Expressions;

@@ -2,7 +2,6 @@ using Caliburn.Micro;
 using InterfaceAdapters.PumpUpdate;
 using InterfaceAdapters.Presenters;
 using nST2.Resources;
-using Syncfusion.Windows.Tools.Controls;
 using System;
 
 namespace nST2.viewmodels

@@ -12,7 +12,6 @@ using Operations = ConfigurationSettings.Operations;
 using IricFeatureAccessLevelReader = ConfigurationSettings.IFeatureAccessLevelReader;
 using System.Collections.Generic;
 using InterfaceAdapters.Presenters;
-using InterfaceAdapters.Services;
 using InterfaceAdapters.UserAccess;
 
 namespace nST2.viewmodels

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using nST2.Resources;
-using InterfaceAdapters.Helpers;
 using InterfaceAdapters.Presenters;
 
 namespace nST2.viewmodels

@@ -1,0 +1,9 @@
+namespace nST2.viewmodels
+{
+    /// <summary>
+    /// Fault log screen.
+    /// </summary>
+    public interface IFaultLogViewModel
+    {
+    }
+}

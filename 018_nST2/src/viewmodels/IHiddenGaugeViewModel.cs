@@ -1,0 +1,9 @@
+namespace nST2.viewmodels
+{
+    /// <summary>
+    /// Empty gauge page shown in place of the status gauge while no device is active.
+    /// </summary>
+    public interface IHiddenGaugeViewModel : ViewModelBase
+    {
+    }
+}

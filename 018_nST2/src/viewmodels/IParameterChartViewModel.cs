@@ -1,0 +1,9 @@
+namespace nST2.viewmodels
+{
+    /// <summary>
+    /// Chart page of data capture.
+    /// </summary>
+    public interface IParameterChartViewModel : ViewModelBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace nST2.viewmodels
+{
+    /// <summary>
+    /// Progress page of the pump update wizard.
+    /// </summary>
+    public interface IPumpUpdateInProgressViewModel : ViewModelBase
+    {
+    }
+}

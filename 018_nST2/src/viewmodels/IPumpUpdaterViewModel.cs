@@ -1,0 +1,9 @@
+namespace nST2.viewmodels
+{
+    /// <summary>
+    /// Pump update wizard.
+    /// </summary>
+    public interface IPumpUpdaterViewModel
+    {
+    }
+}

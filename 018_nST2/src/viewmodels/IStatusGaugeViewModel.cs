@@ -1,0 +1,9 @@
+namespace nST2.viewmodels
+{
+    /// <summary>
+    /// Key-parameter gauges of the active device.
+    /// </summary>
+    public interface IStatusGaugeViewModel : ViewModelBase
+    {
+    }
+}

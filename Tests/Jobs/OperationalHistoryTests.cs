@@ -1,0 +1,126 @@
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Access;
+using CoreComponents.UseCaseInteractors;
+using InterfaceAdapters;
+using InterfaceAdapters.Converters;
+using InterfaceAdapters.DeviceInterfaces;
+using InterfaceAdapters.OperationalHistory;
+using InterfaceAdapters.Presenters;
+using InterfaceAdapters.ShowPumpDetails;
+using nST2.FrameworksAndDrivers;
+using SolmeTor;
+using Xunit;
+
+namespace Tests.Jobs
+{
+    public class OperationalHistoryTests
+    {
+        /// <summary>
+        /// The last value shown for each title.
+        /// </summary>
+        private class HistoryDisplay : IOperationalHistoryDisplay
+        {
+            public ConcurrentDictionary<string, string> Values { get; } = new ConcurrentDictionary<string, string>();
+
+            public bool Shows(string title, string value) => Values.TryGetValue(title, out var shown) && shown == value;
+
+            // The stand-in pads its texts with NULs.
+            public void IdDataAvailable(int itemIndex, string itemName, string value) => Values[itemName] = value.TrimEnd('\0');
+            public void DriveIdDataAvailable(int itemIndex, string itemName, string value) => Values[itemName] = value.TrimEnd('\0');
+            public void PumpHistory1DataAvailable(int itemIndex, string itemName, string[] value, string units) => Values[itemName] = value[0];
+            public void PumpHistory2DataAvailable(int itemIndex, string itemName, string[] value, string units) => Values[itemName] = value[0];
+            public void PumpHistory3DataAvailable(int itemIndex, string itemName, string[] value, string units) => Values[itemName] = value[0];
+            public void DriveHistoryDataAvailable(int itemIndex, string itemName, string[] value, string units) => Values[itemName] = value[0];
+            public void AddIdDataParameterDisplayData(ParameterDisplayData displayData) { }
+            public void AddDriveIdParameterDisplayData(ParameterDisplayData displayData) { }
+            public void AddPumpHistory1ParamDisplayData(ParameterDisplayData displayData) { }
+            public void AddPumpHistory2ParamDisplayData(ParameterDisplayData displayData) { }
+            public void AddPumpHistory3ParamDisplayData(ParameterDisplayData displayData) { }
+            public void AddDriveHistoryParamDisplayData(ParameterDisplayData displayData) { }
+            public void RemoveDisplayParameters() => Values.Clear();
+        }
+
+        /// <summary>
+        /// The adapter over the pump as the program's container joins it, with a display and the
+        /// status bar's title and value feed.
+        /// </summary>
+        private static (OperationalHistoryAdapter, HistoryDisplay, ConcurrentDictionary<string, string>) Join(ConnectedPump pump)
+        {
+            var converter = new OperationalHistoryDataConverter();
+            var gateway = new OperationalHistoryGateway(new OperationalHistoryAccessor(pump.Controller, pump.Logger), pump.Config, converter,
+                new ExtendedHistoryRecorder(), pump.Logger, new FullScaleValuesReader(pump.Controller, pump.Broker, pump.Logger));
+            var statusBar = new PumpDetailsStatusBarInteractor(new PumpDetailsStatusBarGateway(new PumpDetailsStatusBarAccessor(pump.Controller, pump.Logger)));
+            var statusBarValues = new ConcurrentDictionary<string, string>();
+            statusBar.UpdateStatusBarParameterValues((title, value) => statusBarValues[title] = value);
+            var adapter = new OperationalHistoryAdapter(converter, new OperationalHistoryInteractor(gateway, pump.Broker, statusBar), pump.Config,
+                pump.Broker, new FilePathLocator(), new AccessControl(), pump.Logger);
+            var display = new HistoryDisplay();
+            adapter.AddPresenter(display);
+            return (adapter, display, statusBarValues);
+        }
+
+        [Fact]
+        public void TheHistoryIsRead_AnEditedCountIsWrittenBack_AndEachResetZeroesItsCounter()
+        {
+            using var pump = new ConnectedPump();
+            var (adapter, display, statusBar) = Join(pump);
+
+            adapter.Setup(pump.Activate());
+
+            // Seconds are shown as days: the stand-in holds 10,800,000 s run and 720,000 s since
+            // the minor service.
+            Assert.True(Until.True(() => display.Values.Count == 21), string.Join(", ", display.Values));
+            Assert.Equal("nEXT P2", display.Values["Name"]);
+            Assert.Equal("125.0", display.Values["Run Time Total"]);
+            Assert.Equal("8.3", display.Values["Last Minor Service"]);
+            Assert.Equal("41.7", display.Values["Last Major Service"]);
+            Assert.Equal("412", display.Values["Cycle Count"]);
+            Assert.Equal("X2403001234", statusBar["Serial Number"].TrimEnd('\0'));
+
+            adapter.WriteHistory(new[] { new ParameterDisplayData(15, "Cycle Count", "60") });
+            adapter.ReadHistory();
+            Assert.True(Until.True(() => display.Shows("Cycle Count", "60")), display.Values["Cycle Count"]);
+
+            // Each reset reads the history again; the accessor passes one reply per register on,
+            // so each is awaited before the next.
+            adapter.Reset(ResetType.ResetMinor);
+            Assert.True(Until.True(() => display.Shows("Last Minor Service", "0.0")), display.Values["Last Minor Service"]);
+            adapter.Reset(ResetType.ResetMajor);
+            Assert.True(Until.True(() => display.Shows("Last Major Service", "0.0")), display.Values["Last Major Service"]);
+            adapter.Reset(ResetType.ResetRunTimeData);
+            Assert.True(Until.True(() => display.Shows("Run Time Total", "0.0")), display.Values["Run Time Total"]);
+            Assert.Equal(("75.0", "375.0"), (display.Values["Next Minor Service"], display.Values["Next Major Service"]));
+        }
+
+        [Fact]
+        public async Task TheExtendedHistoryFileHoldsThePumpsValues_AndUnknownOnceThePumpIsSilent()
+        {
+            using var pump = new ConnectedPump();
+            var (adapter, display, statusBar) = Join(pump);
+            adapter.Setup(pump.Activate());
+            var file = Path.GetTempFileName();
+
+            await adapter.ReadExtendedHistory(file);
+
+            // The identity lines come first; the stand-in pads its texts with NULs.
+            var lines = File.ReadAllLines(file).Select(line => line.TrimEnd('\0')).ToArray();
+            Assert.Equal(new[]
+            {
+                "Pump Name\tnEXT P2", "Pump Serial Number\tX2403001234", "Drive Serial Number\tD2403000233", "Software Version\tB39649500 C",
+            }, lines[..4]);
+            Assert.Contains("Pump Run Seconds\t10800000", lines);
+            Assert.Contains("Fault Count\t2", lines);
+            Assert.Equal(10, lines.Length);
+
+            pump.ExpectSilence();
+            pump.Line.StopPump();
+            await adapter.ReadExtendedHistory(file);
+
+            Assert.Equal(10, File.ReadAllLines(file).Length);
+            Assert.All(File.ReadAllLines(file), line => Assert.EndsWith("\tUnknown", line));
+        }
+    }
+}

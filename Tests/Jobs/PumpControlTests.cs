@@ -1,0 +1,93 @@
+using System.Collections.Concurrent;
+using CoreComponents.UseCaseInteractors;
+using InterfaceAdapters.Presenters;
+using InterfaceAdapters.PumpControl;
+using InterfaceAdapters.PumpStatus;
+using ModbusDeviceInterfaces;
+using PumpDataInterfaces;
+using SolmeTor.Pump;
+using Xunit;
+
+namespace Tests.Jobs
+{
+    public class PumpControlTests
+    {
+        /// <summary>
+        /// The last status and alarm state shown.
+        /// </summary>
+        private sealed class StatusPresenter : IPumpStatusPresenter
+        {
+            public PresentationPumpStatusData Status { get; private set; }
+            public bool Alarm { get; private set; }
+            public void StatusUpdateAvailable(PresentationPumpStatusData status) => Status = status;
+            public void AlarmSetState(bool active) => Alarm = active;
+        }
+
+        private static (PumpControlAdapter, PumpStatusAdapter, PumpCommandProcessor) Join(MonitoredPump pump)
+        {
+            var processor = new PumpCommandProcessor(pump.Monitor, pump.Pump.Controller, pump.Pump.Logger);
+            var control = new PumpControlAdapter(new PumpCommandProcessorInteractor(new PumpCommandProcessorGateway(processor, pump.Pump.Broker), pump.Pump.Broker));
+            var status = new PumpStatusAdapter(new PumpStatusInteractor(pump.MonitorGateway));
+            return (control, status, processor);
+        }
+
+        [Fact]
+        public void StopAndStartReachThePump_TheIndicatorsFollowItsStatusRegister()
+        {
+            using var pump = new MonitoredPump();
+            var (control, status, _) = Join(pump);
+            var presenter = new StatusPresenter();
+            status.AddPresenter(presenter);
+            pump.Pump.Activate();
+            status.StartUpdateMonitoring();
+
+            // The stand-in runs at normal speed with its alarm bit set.
+            Assert.True(Until.True(() => presenter.Status?.PumpStatusDescription == "Normal, Above Ramp Speed" && presenter.Alarm));
+
+            // Its status register follows the command: 0 (stopped) after stop, 2 after start.
+            control.StopPump();
+            Assert.True(Until.True(() => presenter.Status.Stopped));
+
+            control.StartPump();
+            Assert.True(Until.True(() => presenter.Status.PumpStatusDescription == "Accelerating"));
+        }
+
+        [Fact]
+        public void StandbyAndVentCommandsLeaveTheirOwnCodesInTheCommandRegister()
+        {
+            using var pump = new MonitoredPump();
+            var (control, _, processor) = Join(pump);
+            var device = pump.Pump.Activate();
+            Assert.True(Until.True(() => processor.ActiveDevice != null));
+            var readings = new BlockingCollection<IPumpDataParameter>();
+            var transaction = pump.Pump.Controller.StartTransaction(device.DeviceId, device.Channel, TransactionPriority.Normal, readings.Add);
+            bool CommandRegisterHolds(ushort code)
+            {
+                pump.Pump.Controller.ReadData(device.DeviceAddress, device.Channel, transaction.TransactionId, 80, 1);
+                return readings.TryTake(out var reading, 5000) && reading.RawData[0] == code;
+            }
+
+            control.EnableStandby();
+            Assert.True(Until.True(() => CommandRegisterHolds(3)));
+            control.DisableStandby();
+            Assert.True(Until.True(() => CommandRegisterHolds(4)));
+            control.CloseVent();
+            Assert.True(Until.True(() => CommandRegisterHolds(5)));
+        }
+
+        [Fact]
+        public void WhenThePumpStopsAnswering_ItIsDropped_AndLaterCommandsGoNowhere()
+        {
+            using var pump = new MonitoredPump();
+            var (control, _, processor) = Join(pump);
+            pump.Pump.Activate();
+            Assert.True(Until.True(() => processor.ActiveDevice != null));
+
+            pump.Pump.ExpectSilence();
+            pump.Pump.Line.StopPump();
+
+            Assert.True(Until.True(() => pump.Pump.Broker.ActiveDevice == null && processor.ActiveDevice == null));
+            control.StartPump();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for Unity.RegistrationByConvention.WithName (Unity.RegistrationByConvention is not
+// served on the package registry): only Default, which 018's DependencyInjector calls.
+using System;
+
+namespace Unity.RegistrationByConvention
+{
+    public static class WithName
+    {
+        /// <summary>
+        /// No name: the default registration.
+        /// </summary>
+        public static string Default(Type type)
+        {
+            return null;
+        }
+    }
+}
