@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
@@ -20,6 +21,11 @@ namespace Tests
 
         public string Port { get; }
 
+        /// <summary>
+        /// The stand-in's output lines so far: one for each request it answered.
+        /// </summary>
+        public ConcurrentQueue<string> PumpOutput { get; } = new ConcurrentQueue<string>();
+
         /// <param name="port">The path of the program's end; a new temporary one when not given</param>
         /// <param name="dataFile">The pump's data file; the stand-in's own when not given</param>
         public PumpLine(bool withPump = true, string port = null, string dataFile = null)
@@ -34,7 +40,17 @@ namespace Tests
             {
                 var serving = new ManualResetEventSlim();
                 _pump = Start("dotnet", $"{Path.Combine(RepositoryRoot, "stubs", "PumpSimulator", "bin", BuildConfiguration, "net10.0", "PumpSimulator.dll")} {pumpEnd} {dataFile}");
-                _pump.OutputDataReceived += (sender, e) => { if (e.Data == null || e.Data.Contains("serving")) serving.Set(); };
+                _pump.OutputDataReceived += (sender, e) =>
+                {
+                    if (e.Data != null)
+                    {
+                        PumpOutput.Enqueue(e.Data);
+                    }
+                    if (e.Data == null || e.Data.Contains("serving"))
+                    {
+                        serving.Set();
+                    }
+                };
                 _pump.BeginOutputReadLine();
                 WaitFor(() => serving.IsSet);
             }

@@ -58,11 +58,11 @@ namespace Tests.Database
         [DatabaseFact]
         public void AParameterSetIsReadAndStored()
         {
-            var parameterSet = _controller.LoadParameterSetFile(FileNamed("B39649300B.txt"));
+            var parameterSet = _controller.LoadParameterSetFile(FileNamed("D39649300B.txt"));
 
             // The header's number (drawing and issue) is the set's name, as the update code parses it.
-            Assert.Equal(("B39649300 B", "B39649300"), (parameterSet.ParameterSetName, parameterSet.ParameterSetNumber));
-            Assert.Equal(File.ReadAllBytes(FileNamed("B39649300B.txt")), _database.Files.GetFileByID(parameterSet.FileDataID).Data);
+            Assert.Equal(("D39649300 B", "D39649300"), (parameterSet.ParameterSetName, parameterSet.ParameterSetNumber));
+            Assert.Equal(File.ReadAllBytes(FileNamed("D39649300B.txt")), _database.Files.GetFileByID(parameterSet.FileDataID).Data);
             Assert.Contains(_database.FileTypes.GetFileTypes(), type => type.Type == "Parameter Set");
         }
     }

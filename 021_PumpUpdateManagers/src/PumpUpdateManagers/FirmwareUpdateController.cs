@@ -143,11 +143,6 @@ namespace PumpUpdateManagers
         /// </summary>
         public void UpdateFirmware(byte deviceAddress, Guid fileDataID,bool updateClientInterfaceSoftware = false)
         {
-            // Subscribes before the try, so a failure here still leaves handlers attached until a
-            // complete event arrives. Calling it again before completion adds duplicate handlers,
-            // and each event is forwarded once per subscription.
-            SubscribeForUpdateNotifications();
-
             try
             {
                 var firmware = _nEXTFirmwareInformation.GetnEXTEmbeddedSoftwareByID(fileDataID);
@@ -169,6 +164,9 @@ namespace PumpUpdateManagers
                     }
                     // A client interface update needs only the bin checksum to pass; the dat
                     // result is ignored on this path.
+                    // Handlers are attached only for an update that goes ahead, and once.
+                    Unsubscribe();
+                    if ((updateClientInterfaceSoftware && binOK) || (datOK && binOK)) SubscribeForUpdateNotifications();
                     if (updateClientInterfaceSoftware && binOK)
                     {
                         _updaterWrapper.UpdateClientInterfaceFirmware(deviceAddress, firmwareData, datFile);
@@ -207,8 +205,6 @@ namespace PumpUpdateManagers
         /// </summary>
         public void UpdateFirmware(byte deviceAddress, InEXTEmbeddedSoftware firmware, bool updateClientInterfaceSoftware = false)
         {
-            SubscribeForUpdateNotifications();
-
             try
             {
                 var firmwareData = _fileData.GetFileByID(firmware.BinFileLink).Data;
@@ -225,6 +221,9 @@ namespace PumpUpdateManagers
                         datOK = FileCRC.GetCheckSumForFile(datFile, FirmwareFileType.nEXT.ToString(), out sumCheck);
                     }
 
+                    // Handlers are attached only for an update that goes ahead, and once.
+                    Unsubscribe();
+                    if ((updateClientInterfaceSoftware && binOK) || (datOK && binOK)) SubscribeForUpdateNotifications();
                     if (updateClientInterfaceSoftware && binOK)
                     {
                         _updaterWrapper.UpdateClientInterfaceFirmware(deviceAddress, firmwareData, datFile);
@@ -320,10 +319,18 @@ namespace PumpUpdateManagers
 
         private void UpdateErrorHandler(ErrorReason reason)
         {
+            Unsubscribe();
             if (OnUpdateError != null)
             {
                 OnUpdateError(reason);
             }
+        }
+        private void Unsubscribe()
+        {
+            _updaterWrapper.OnUpdateComplete -= UpdateCompleteHandler;
+            _updaterWrapper.OnUpdateBegin -= UpdateBeginHandler;
+            _updaterWrapper.OnUpdateProgress -= UpdateProgressHandler;
+            _updaterWrapper.OnUpdateError -= UpdateErrorHandler;
         }
         #endregion
     }

@@ -124,11 +124,6 @@ namespace PumpUpdateManagers
         /// </summary>
         public bool UpdateParameterSet(byte deviceAddress, Guid fileDataID)
         {
-            _updaterWrapper.OnUpdateComplete += UpdateCompleteHandler;
-            _updaterWrapper.OnUpdateBegin += UpdateBeginHandler;
-            _updaterWrapper.OnUpdateProgress += UpdateProgressHandler;
-            _updaterWrapper.OnUpdateError += UpdateErrorHandler;
-
             bool notOk = false;
 
             try
@@ -157,6 +152,10 @@ namespace PumpUpdateManagers
                     string sumCheckResult;
                     if (FileCRC.GetCheckSumForFile(binData.Data, FirmwareFileType.nEXTParameterSet.ToString(), out sumCheckResult))
                     {
+                        _updaterWrapper.OnUpdateComplete += UpdateCompleteHandler;
+                        _updaterWrapper.OnUpdateBegin += UpdateBeginHandler;
+                        _updaterWrapper.OnUpdateProgress += UpdateProgressHandler;
+                        _updaterWrapper.OnUpdateError += UpdateErrorHandler;
                         _updaterWrapper.UpdateParameterSet(deviceAddress, binData.Data);
                     }
                     else
@@ -222,6 +221,10 @@ namespace PumpUpdateManagers
 
         private void UpdateErrorHandler(ErrorReason reason)
         {
+            _updaterWrapper.OnUpdateComplete -= UpdateCompleteHandler;
+            _updaterWrapper.OnUpdateBegin -= UpdateBeginHandler;
+            _updaterWrapper.OnUpdateProgress -= UpdateProgressHandler;
+            _updaterWrapper.OnUpdateError -= UpdateErrorHandler;
             if (OnUpdateError != null)
             {
 

@@ -492,7 +492,7 @@ namespace PumpUpdateManagers
                 UpdateUiProposedParameterSets(identity, pname);
 
                 string fwname = GetProposedFirmwareNames(identity, _upgradeFiles, false);
-                UpdateUiProposedFirmware(identity, fwname);
+                if (!identity.InBootloader) UpdateUiProposedFirmware(identity, fwname);
 
                 SetCurrentUpgradeItems(_upgradeFiles.Identity, _upgradeFiles, false);
             }

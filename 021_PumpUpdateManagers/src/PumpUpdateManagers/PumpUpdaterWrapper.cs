@@ -91,7 +91,7 @@ namespace PumpUpdateManagers
             _updateProgressNotifier.RegisterUpdateBeginHandler((file, count) => OnUpdateBegin?.Invoke(file, count));
             _updateProgressNotifier.RegisterUpdateProgressHandler((file, record, files) => OnUpdateProgress?.Invoke(file, record, files));
             _updateProgressNotifier.RegisterUpdateErrorHandler(HandleError);
-            _updateProgressNotifier.RegisterUpdateCompleteHandler(() => OnUpdateComplete?.Invoke());
+            _updateProgressNotifier.RegisterUpdateCompleteHandler(() => { Close(); OnUpdateComplete?.Invoke(); });
         }
 
         private void UpdateFirmware(ISoftwareUpdater softwareUpdater, byte slaveAddress, byte[] binFile, byte[] dataFile)
