@@ -1,4 +1,5 @@
 using System;
+using ConfigurationSettings;
 using InterfaceAdapters;
 using InterfaceAdapters.Alerts;
 using InterfaceAdapters.BearingConditioning;
@@ -40,6 +41,14 @@ namespace Tests.Program
         public void TheProgramsContainerResolvesEachJobsAdapter(Type adapter)
         {
             Assert.IsAssignableFrom(adapter, DependencyInjector.Instance.Resolve(adapter));
+        }
+
+        [Fact]
+        public void TheAboutBoxShowsTheProgramsNameAndVersion()
+        {
+            var info = DependencyInjector.Instance.Resolve<IAboutBoxConfigModel>().AppVersionInfo;
+
+            Assert.Equal(("nST2", "1.0.0"), (info.app_name_label, info.app_version_label));
         }
     }
 }
