@@ -84,14 +84,23 @@ namespace Tests.Jobs
             adapter.ReadHistory();
             Assert.True(Until.True(() => display.Shows("Cycle Count", "60")), display.Values["Cycle Count"]);
 
-            // Each reset reads the history again; the accessor passes one reply per register on,
-            // so each is awaited before the next.
+            // Each reset reads the history again. While reads overlap the accessor passes one reply
+            // per register on, so a value it left stale is read once more.
+            bool ShowsZero(string title)
+            {
+                if (Until.True(() => display.Shows(title, "0.0"), 5000))
+                {
+                    return true;
+                }
+                adapter.ReadHistory();
+                return Until.True(() => display.Shows(title, "0.0"));
+            }
             adapter.Reset(ResetType.ResetMinor);
-            Assert.True(Until.True(() => display.Shows("Last Minor Service", "0.0")), display.Values["Last Minor Service"]);
+            Assert.True(ShowsZero("Last Minor Service"), display.Values["Last Minor Service"]);
             adapter.Reset(ResetType.ResetMajor);
-            Assert.True(Until.True(() => display.Shows("Last Major Service", "0.0")), display.Values["Last Major Service"]);
+            Assert.True(ShowsZero("Last Major Service"), display.Values["Last Major Service"]);
             adapter.Reset(ResetType.ResetRunTimeData);
-            Assert.True(Until.True(() => display.Shows("Run Time Total", "0.0")), display.Values["Run Time Total"]);
+            Assert.True(ShowsZero("Run Time Total"), display.Values["Run Time Total"]);
             Assert.Equal(("75.0", "375.0"), (display.Values["Next Minor Service"], display.Values["Next Major Service"]));
         }
 

@@ -38,8 +38,10 @@ namespace Tests.Jobs
             var (control, status, _) = Join(pump);
             var presenter = new StatusPresenter();
             status.AddPresenter(presenter);
-            pump.Pump.Activate();
+            // Monitoring starts before the pump is made active, as the program's screen starts it, so
+            // the first status and alarm reports reach the presenter.
             status.StartUpdateMonitoring();
+            pump.Pump.Activate();
 
             // The stand-in runs at normal speed with its alarm bit set.
             Assert.True(Until.True(() => presenter.Status?.PumpStatusDescription == "Normal, Above Ramp Speed" && presenter.Alarm));
