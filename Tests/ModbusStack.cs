@@ -1,3 +1,5 @@
+using System.Collections.Concurrent;
+using ModbusDeviceInterfaces;
 using ModbusFramework;
 using ModbusFramework.DriverData;
 using ModbusFramework.Master;
@@ -20,5 +22,19 @@ namespace Tests
         }
 
         public static ModbusFrameworkController CreateController() => new ModbusFrameworkController(CreateDriver());
+
+        /// <summary>
+        /// Registers of the pump at slave address 1, read back through the comms chain in a
+        /// transaction of their own; null when no reply comes.
+        /// </summary>
+        public static ushort[] ReadRegisters(ModbusFrameworkController controller, string port, ushort address, ushort count)
+        {
+            var received = new BlockingCollection<PumpDataInterfaces.IPumpDataParameter>();
+            var transaction = controller.StartTransaction(9, port, TransactionPriority.Normal, received.Add);
+            controller.ReadData(1, port, transaction.TransactionId, address, count);
+            var values = received.TryTake(out var data, 5000) ? data.RawData : null;
+            controller.EndTransaction(port, transaction.TransactionId);
+            return values;
+        }
     }
 }

@@ -37,12 +37,15 @@ namespace Tests.Database
     /// </summary>
     public sealed class DatabaseFactAttribute : FactAttribute
     {
+        /// <summary>
+        /// Why a database test cannot run here; null where it can.
+        /// </summary>
+        public static string SkipReason =>
+            RuntimeInformation.ProcessArchitecture != Architecture.X64 ? "System.Data.SQLite's native interop exists for x86-64 only" : null;
+
         public DatabaseFactAttribute()
         {
-            if (RuntimeInformation.ProcessArchitecture != Architecture.X64)
-            {
-                Skip = "System.Data.SQLite's native interop exists for x86-64 only";
-            }
+            Skip = SkipReason;
         }
     }
 }

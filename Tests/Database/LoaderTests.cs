@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Xml.Linq;
 using FeuuData;
 using Xunit;
 
@@ -13,18 +12,12 @@ namespace Tests.Database
     /// </summary>
     public class LoaderTests
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "nst2-files-" + Guid.NewGuid().ToString("N"));
+        private readonly string _folder = SyncServer.StoredFiles();
         private readonly FeuuDatabase _database = new FeuuDatabase();
         private readonly LoadUpdateItemController _controller;
 
         public LoaderTests()
         {
-            Directory.CreateDirectory(_folder);
-            foreach (var record in Directory.GetFiles(Path.Combine(PumpLine.RepositoryRoot, "stubs", "SyncService", "data", "FileData")))
-            {
-                var file = XDocument.Load(record).Root;
-                File.WriteAllBytes(Path.Combine(_folder, file.Element("FuleName").Value), Convert.FromBase64String(file.Element("Data").Value));
-            }
             _controller = new LoadUpdateItemController(new FirmwareLoader(_database.Firmware, _database.Files, _database.FileTypes),
                 new ParameterSetLoader(_database.ParameterSets, _database.Files, _database.FileTypes));
         }

@@ -3,6 +3,7 @@ using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using System.Xml.Linq;
 
 namespace Tests.Database
 {
@@ -48,6 +49,21 @@ namespace Tests.Database
                 throw new TimeoutException("The sync server did not start.");
             }
             PointTheProgramAt(url);
+        }
+
+        /// <summary>
+        /// The files the stand-in holds, written under their names to a new folder.
+        /// </summary>
+        public static string StoredFiles()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "nst2-files-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            foreach (var record in Directory.GetFiles(Path.Combine(PumpLine.RepositoryRoot, "stubs", "SyncService", "data", "FileData")))
+            {
+                var file = XDocument.Load(record).Root;
+                File.WriteAllBytes(Path.Combine(folder, file.Element("FuleName").Value), Convert.FromBase64String(file.Element("Data").Value));
+            }
+            return folder;
         }
 
         /// <summary>

@@ -1,10 +1,7 @@
-using System.Collections.Concurrent;
 using CoreComponents.UseCaseInteractors;
 using InterfaceAdapters.Presenters;
 using InterfaceAdapters.PumpControl;
 using InterfaceAdapters.PumpStatus;
-using ModbusDeviceInterfaces;
-using PumpDataInterfaces;
 using SolmeTor.Pump;
 using Xunit;
 
@@ -61,13 +58,7 @@ namespace Tests.Jobs
             var (control, _, processor) = Join(pump);
             var device = pump.Pump.Activate();
             Assert.True(Until.True(() => processor.ActiveDevice != null));
-            var readings = new BlockingCollection<IPumpDataParameter>();
-            var transaction = pump.Pump.Controller.StartTransaction(device.DeviceId, device.Channel, TransactionPriority.Normal, readings.Add);
-            bool CommandRegisterHolds(ushort code)
-            {
-                pump.Pump.Controller.ReadData(device.DeviceAddress, device.Channel, transaction.TransactionId, 80, 1);
-                return readings.TryTake(out var reading, 5000) && reading.RawData[0] == code;
-            }
+            bool CommandRegisterHolds(ushort code) => ModbusStack.ReadRegisters(pump.Pump.Controller, device.Channel, 80, 1)?[0] == code;
 
             control.EnableStandby();
             Assert.True(Until.True(() => CommandRegisterHolds(3)));

@@ -1,7 +1,4 @@
-using System.Collections.Concurrent;
 using System.Diagnostics;
-using ModbusDeviceInterfaces;
-using PumpDataInterfaces;
 using SolmeTor;
 using SolmeTor.Pump;
 using Xunit;
@@ -21,15 +18,13 @@ namespace Tests.PumpData
 
             processor.SystemCommand(2);
 
-            var readings = new BlockingCollection<IPumpDataParameter>();
-            var transaction = pump.Controller.StartTransaction(9, device.Channel, TransactionPriority.Normal, readings.Add);
             var watch = Stopwatch.StartNew();
             ushort command = 0;
             while (command != 2 && watch.ElapsedMilliseconds < 5000)
             {
-                pump.Controller.ReadData(device.DeviceAddress, device.Channel, transaction.TransactionId, 80, 1);
-                Assert.True(readings.TryTake(out var reading, 5000));
-                command = reading.RawData[0];
+                var values = ModbusStack.ReadRegisters(pump.Controller, device.Channel, 80, 1);
+                Assert.NotNull(values);
+                command = values[0];
             }
             Assert.Equal(2, command);
         }

@@ -2,16 +2,13 @@ using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
-using System.Threading;
-using System.Xml.Linq;
+using Common;
 using EvvaNor;
 using FeuuData;
 using FeuuDataInterfaces;
 using ModbusDeviceInterfaces;
 using ModbusFramework;
 using ModbusFramework.ResponseHandler;
-using PumpDataInterfaces;
 using PumpUpdateManagers;
 using PumpUpdater;
 using PumpUpdateScanner;
@@ -89,7 +86,7 @@ namespace Tests.Update
         /// <summary>
         /// True once a recorded line starts with the text, false when none does after the timeout.
         /// </summary>
-        public bool Saw(string start, int timeoutMs = 40000) => Until(() => Events.Any(line => line.StartsWith(start)), timeoutMs);
+        public bool Saw(string start, int timeoutMs = 40000) => Jobs.Until.True(() => Events.Any(line => line.StartsWith(start)), timeoutMs);
 
         /// <summary>
         /// Runs the search at address 1 and waits until it has reported on the pump's firmware
@@ -98,7 +95,7 @@ namespace Tests.Update
         public void Searched()
         {
             Search.Search(1);
-            Until(() => Events.SkipWhile(line => !line.StartsWith("parameter set up to date"))
+            Jobs.Until.True(() => Events.SkipWhile(line => !line.StartsWith("parameter set up to date"))
                 .Any(line => line.StartsWith("firmware up to date") || line == "no proposed firmware"), 10000);
         }
 
@@ -118,19 +115,13 @@ namespace Tests.Update
         /// <summary>
         /// Registers read back from the pump through the comms chain.
         /// </summary>
-        public ushort[] ReadRegisters(ushort address, ushort count)
-        {
-            var received = new BlockingCollection<IPumpDataParameter>();
-            var transaction = Controller.StartTransaction(1, Line.Port, TransactionPriority.Normal, received.Add);
-            Controller.ReadData(1, Line.Port, transaction.TransactionId, address, count);
-            return received.TryTake(out var data, 5000) ? data.RawData : null;
-        }
+        public ushort[] ReadRegisters(ushort address, ushort count) => ModbusStack.ReadRegisters(Controller, Line.Port, address, count);
 
         /// <summary>
         /// Registers read back as text, two characters each, high byte first.
         /// </summary>
         public string ReadText(ushort address, ushort count) =>
-            new string(ReadRegisters(address, count).SelectMany(r => new[] { (char)(r >> 8), (char)(r & 0xFF) }).ToArray()).TrimEnd('\0');
+            ASCIIDataConverter.GetASCIIEncodedFromArray(ReadRegisters(address, count)).TrimEnd('\0');
 
         /// <summary>
         /// The stand-in's data file with texts replaced, written to a new temporary file.
@@ -151,35 +142,6 @@ namespace Tests.Update
             return file;
         }
 
-        /// <summary>
-        /// The files the sync server stand-in holds, written under their names to a new folder.
-        /// </summary>
-        public static string StoredFiles()
-        {
-            var folder = Path.Combine(Path.GetTempPath(), "nst2-files-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            foreach (var record in Directory.GetFiles(Path.Combine(PumpLine.RepositoryRoot, "stubs", "SyncService", "data", "FileData")))
-            {
-                var file = XDocument.Load(record).Root;
-                File.WriteAllBytes(Path.Combine(folder, file.Element("FuleName").Value), Convert.FromBase64String(file.Element("Data").Value));
-            }
-            return folder;
-        }
-
-        public static bool Until(Func<bool> condition, int timeoutMs)
-        {
-            var deadline = DateTime.Now.AddMilliseconds(timeoutMs);
-            while (!condition())
-            {
-                if (DateTime.Now > deadline)
-                {
-                    return false;
-                }
-                Thread.Sleep(20);
-            }
-            return true;
-        }
-
         public void Dispose()
         {
             Gateway.Abort();
@@ -195,10 +157,7 @@ namespace Tests.Update
     {
         public DatabaseTheoryAttribute()
         {
-            if (RuntimeInformation.ProcessArchitecture != Architecture.X64)
-            {
-                Skip = "System.Data.SQLite's native interop exists for x86-64 only";
-            }
+            Skip = DatabaseFactAttribute.SkipReason;
         }
     }
 }

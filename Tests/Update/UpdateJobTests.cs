@@ -16,7 +16,7 @@ namespace Tests.Update
             Assert.Equal(new[] { "pump B39649500 C / D39649300 A", "proposed parameter set D39649300 B", "parameter set up to date False",
                 "proposed firmware B39649500 D", "firmware up to date False" }, bench.Events);
             // The search leaves its proposals in the shared UpgradeFiles last; the gateway's lists start from them.
-            Assert.True(UpdateBench.Until(() => bench.UpgradeFiles.CurrentParameterSet != null, 2000));
+            Assert.True(Jobs.Until.True(() => bench.UpgradeFiles.CurrentParameterSet != null, 2000));
             Assert.Equal("B39649500 D", Assert.Single(bench.Gateway.FindFirmware()).FirmwareNumber);
             Assert.Equal("D39649300 B", Assert.Single(bench.Gateway.FindParameterSets()).ParameterSetName);
         }

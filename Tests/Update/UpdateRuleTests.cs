@@ -42,7 +42,7 @@ namespace Tests.Update
         public void AFileThatFailsItsChecksum_IsRefusedBeforeAnythingReachesThePump_AndTheNextUpdateIsReportedOnce()
         {
             using var bench = new UpdateBench();
-            var folder = UpdateBench.StoredFiles();
+            var folder = SyncServer.StoredFiles();
             var bin = File.ReadAllBytes(Path.Combine(folder, "B39649500D.bin"));
             bin[10] ^= 0xFF;
             File.WriteAllBytes(Path.Combine(folder, "B39649500D.bin"), bin);
@@ -54,7 +54,7 @@ namespace Tests.Update
             Assert.False(bench.Gateway.UpdateParameterSet(bench.Gateway.LoadParameterFile(parameterSet).FileDataID));
 
             Assert.Equal(new[] { $"error {ErrorReason.FileCorrupt}", $"error {ErrorReason.FileCorrupt}" }, bench.Events);
-            Assert.False(UpdateBench.Until(() => bench.Line.PumpOutput.Count > 1, 500), string.Join(", ", bench.Line.PumpOutput));
+            Assert.False(Jobs.Until.True(() => bench.Line.PumpOutput.Count > 1, 500), string.Join(", ", bench.Line.PumpOutput));
 
             bench.Gateway.UpdateParameterSet(bench.ParameterSet("D39649300 B").ID);
             Assert.True(bench.Saw("progress"), string.Join(", ", bench.Events));
