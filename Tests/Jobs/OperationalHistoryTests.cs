@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -19,28 +20,45 @@ namespace Tests.Jobs
     public class OperationalHistoryTests
     {
         /// <summary>
-        /// The last value shown for each title.
+        /// The last value shown for each title. Like the screen, a value is shown only in one of
+        /// its own group's rows, numbered from 1.
         /// </summary>
         private class HistoryDisplay : IOperationalHistoryDisplay
         {
+            private readonly ConcurrentDictionary<string, int> rows = new ConcurrentDictionary<string, int>();
+
             public ConcurrentDictionary<string, string> Values { get; } = new ConcurrentDictionary<string, string>();
 
             public bool Shows(string title, string value) => Values.TryGetValue(title, out var shown) && shown == value;
 
+            private void Show(string group, int itemIndex, string itemName, string value)
+            {
+                if (itemIndex >= 1 && itemIndex <= rows.GetValueOrDefault(group))
+                {
+                    Values[itemName] = value;
+                }
+            }
+
+            private void AddRow(string group) => rows.AddOrUpdate(group, 1, (_, count) => count + 1);
+
             // The stand-in pads its texts with NULs.
-            public void IdDataAvailable(int itemIndex, string itemName, string value) => Values[itemName] = value.TrimEnd('\0');
-            public void DriveIdDataAvailable(int itemIndex, string itemName, string value) => Values[itemName] = value.TrimEnd('\0');
-            public void PumpHistory1DataAvailable(int itemIndex, string itemName, string[] value, string units) => Values[itemName] = value[0];
-            public void PumpHistory2DataAvailable(int itemIndex, string itemName, string[] value, string units) => Values[itemName] = value[0];
-            public void PumpHistory3DataAvailable(int itemIndex, string itemName, string[] value, string units) => Values[itemName] = value[0];
-            public void DriveHistoryDataAvailable(int itemIndex, string itemName, string[] value, string units) => Values[itemName] = value[0];
-            public void AddIdDataParameterDisplayData(ParameterDisplayData displayData) { }
-            public void AddDriveIdParameterDisplayData(ParameterDisplayData displayData) { }
-            public void AddPumpHistory1ParamDisplayData(ParameterDisplayData displayData) { }
-            public void AddPumpHistory2ParamDisplayData(ParameterDisplayData displayData) { }
-            public void AddPumpHistory3ParamDisplayData(ParameterDisplayData displayData) { }
-            public void AddDriveHistoryParamDisplayData(ParameterDisplayData displayData) { }
-            public void RemoveDisplayParameters() => Values.Clear();
+            public void IdDataAvailable(int itemIndex, string itemName, string value) => Show("id", itemIndex, itemName, value.TrimEnd('\0'));
+            public void DriveIdDataAvailable(int itemIndex, string itemName, string value) => Show("drive id", itemIndex, itemName, value.TrimEnd('\0'));
+            public void PumpHistory1DataAvailable(int itemIndex, string itemName, string[] value, string units) => Show("history 1", itemIndex, itemName, value[0]);
+            public void PumpHistory2DataAvailable(int itemIndex, string itemName, string[] value, string units) => Show("history 2", itemIndex, itemName, value[0]);
+            public void PumpHistory3DataAvailable(int itemIndex, string itemName, string[] value, string units) => Show("history 3", itemIndex, itemName, value[0]);
+            public void DriveHistoryDataAvailable(int itemIndex, string itemName, string[] value, string units) => Show("drive history", itemIndex, itemName, value[0]);
+            public void AddIdDataParameterDisplayData(ParameterDisplayData displayData) => AddRow("id");
+            public void AddDriveIdParameterDisplayData(ParameterDisplayData displayData) => AddRow("drive id");
+            public void AddPumpHistory1ParamDisplayData(ParameterDisplayData displayData) => AddRow("history 1");
+            public void AddPumpHistory2ParamDisplayData(ParameterDisplayData displayData) => AddRow("history 2");
+            public void AddPumpHistory3ParamDisplayData(ParameterDisplayData displayData) => AddRow("history 3");
+            public void AddDriveHistoryParamDisplayData(ParameterDisplayData displayData) => AddRow("drive history");
+            public void RemoveDisplayParameters()
+            {
+                Values.Clear();
+                rows.Clear();
+            }
         }
 
         /// <summary>
@@ -80,7 +98,7 @@ namespace Tests.Jobs
             Assert.Equal("412", display.Values["Cycle Count"]);
             Assert.Equal("X2403001234", statusBar["Serial Number"].TrimEnd('\0'));
 
-            adapter.WriteHistory(new[] { new ParameterDisplayData(15, "Cycle Count", "60") });
+            adapter.WriteHistory(new[] { new ParameterDisplayData(3, "Cycle Count", "60") });
             adapter.ReadHistory();
             Assert.True(Until.True(() => display.Shows("Cycle Count", "60")), display.Values["Cycle Count"]);
 

@@ -30,24 +30,25 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void PickedParametersAreMovedToTheGrid_AndShowTheRawValuesAtTheirAddresses()
+        public void PickedParametersAreMovedToTheGrid_AndShowTheirTextsAndRawValuesAtTheirAddresses()
         {
             using var pump = new MonitoredPump();
             pump.Pump.Activate();
             var (adapter, grid) = Join(pump);
             adapter.InitGrid();
-            foreach (var offered in grid.FullParameterSet.Where(x => x.Name == "Motor Frequency" || x.Name == "Status 1"))
+            foreach (var offered in grid.FullParameterSet.Where(x => x.Name == "Motor Frequency" || x.Name == "Status 1" || x.Name == "Application Name"))
             {
                 offered.Selected = true;
             }
 
             adapter.AddParametersToView(grid);
 
-            Assert.Equal(new[] { ("Status 1", "0x0060"), ("Motor Frequency", "0x0071") }, grid.ParameterSet.Select(x => (x.Name, x.Address)));
+            Assert.Equal(new[] { ("Application Name", "0x0010"), ("Status 1", "0x0060"), ("Motor Frequency", "0x0071") }, grid.ParameterSet.Select(x => (x.Name, x.Address)));
             Assert.DoesNotContain(grid.FullParameterSet, x => x.Name == "Motor Frequency");
-            // Raw, unscaled: the stand-in holds 24 in the status register and 30720 as the frequency.
+            // Text registers as text; numbers raw, unscaled: the stand-in holds 24 in the status
+            // register and 30720 as the frequency.
             Assert.True(Until.True(() => grid.ParameterSet.All(x => !string.IsNullOrEmpty(x.Value))));
-            Assert.Equal(new[] { "24", "30720" }, grid.ParameterSet.Select(x => x.Value));
+            Assert.Equal(new[] { "nEXT P2", "24", "30720" }, grid.ParameterSet.Select(x => x.Value));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using Access;
 using CoreComponents.UseCaseInteractors;
 using InterfaceAdapters;
@@ -32,7 +33,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void TheSettingsAreReadOnConnection_ChangedOnesAreWritten_AndTheDefaultsRead()
+        public void TheSettingsAreReadOnConnection_ChangedOnesAreWritten_AndTheDefaultsReadAndWritten()
         {
             using var monitored = new MonitoredPump();
             var pump = monitored.Pump;
@@ -56,18 +57,24 @@ namespace Tests.Jobs
             {
                 new ParameterDisplayData(1, "Standby Speed", "70 %") { SelectedValue = "60 %" },
                 new ParameterDisplayData(5, "Electronic Braking", "Enabled") { SelectedValue = "Disabled" },
-                new ParameterDisplayData(6, "Vent Option 1", "Vent on stop") { SelectedValue = "Vent on stop" }
+                new ParameterDisplayData(6, "Vent Option 1", "Vent on stop") { SelectedValue = "Vent on stop" },
+                new ParameterDisplayData(4, "Ramp Timer", "8 min") { SelectedValue = "20 min" }
             });
             Assert.True(Until.True(() => fullScaleValues.FullScaleValues != null));
             adapter.ReadConfig();
-            Assert.True(Until.True(() => display.Shows("Standby Speed", "60 %") && display.Shows("Electronic Braking", "Disabled")),
+            Assert.True(Until.True(() => display.Shows("Standby Speed", "60 %") && display.Shows("Electronic Braking", "Disabled") && display.Shows("Ramp Timer", "20 min")),
                 string.Join(", ", display.Values));
             // The power limit in watts of the pump's 1600 W full scale.
             Assert.True(Until.True(() => display.Shows("Power Limit", "160 W")), display.Values["Power Limit"]);
 
+            // The screen applies the defaults once every row has one, as texts its rows offer.
             adapter.GetDefaults();
-            Assert.True(Until.True(() => display.Defaults.Count == 5), string.Join(", ", display.Defaults));
-            Assert.Equal(("Enabled", "8 min"), (display.Defaults["Electronic Braking"], display.Defaults["Ramp Timer"]));
+            Assert.True(Until.True(() => display.Defaults.Count == 8), string.Join(", ", display.Defaults));
+            Assert.Equal(("Enabled", "8 min", "70 %", "200 W"),
+                (display.Defaults["Electronic Braking"], display.Defaults["Ramp Timer"], display.Defaults["Standby Speed"], display.Defaults["Power Limit"]));
+            adapter.WriteConfig(display.Defaults.Select(x => new ParameterDisplayData(0, x.Key, display.Values[x.Key]) { SelectedValue = x.Value }).ToList());
+            adapter.ReadConfig();
+            Assert.True(Until.True(() => display.Defaults.All(x => display.Shows(x.Key, x.Value))), string.Join(", ", display.Values));
         }
     }
 }
