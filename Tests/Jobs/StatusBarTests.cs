@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Concurrent;
 using System.Collections.ObjectModel;
 using System.IO;
@@ -96,16 +97,21 @@ namespace Tests.Jobs
             Assert.Equal("Part Number: B39649001 A", statusBar.PumpDrawingNumber.TrimEnd('\0'));
             Assert.Equal(new[] { "ok" }, statusBar.Comms.Distinct());
 
+            // The last sync's age as a sentence, on a "#RRGGBB" background.
             var sync = new DataSyncSettings(pump.Pump.Logger);
-            sync.UpdateLastSyncLog();
+            var syncFile = Path.Combine(Directory.GetCurrentDirectory(), ".nST2Sync", "LastSync.txt");
             try
             {
-                sync.GetLastSyncDays(out var colour);
-                Assert.Equal("0x8BE41A", colour);
+                sync.UpdateLastSyncLog();
+                Assert.Equal(("time of last sync: within the last 24 hours", "#8BE41A"), (sync.GetLastSyncDays(out var colour), colour));
+                File.WriteAllText(syncFile, DateTime.UtcNow.AddDays(-12.25).ToString());
+                Assert.Equal(("time of last sync: 12 days ago", "#8BE41A"), (sync.GetLastSyncDays(out colour), colour));
+                File.Delete(syncFile);
+                Assert.Equal(("time of last sync: never", "#AF2E00"), (sync.GetLastSyncDays(out colour), colour));
             }
             finally
             {
-                File.Delete(Path.Combine(Directory.GetCurrentDirectory(), ".nST2Sync", "LastSync.txt"));
+                File.Delete(syncFile);
             }
         }
 

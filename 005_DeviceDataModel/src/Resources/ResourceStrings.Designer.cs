@@ -85,7 +85,7 @@ namespace DeviceDataModel.Resources
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to 0x8BE41A.
+        ///   Looks up a localized string similar to #8BE41A.
         /// </summary>
         internal static string LightGreenColor {
             get {
@@ -94,7 +94,7 @@ namespace DeviceDataModel.Resources
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to 0xAF2E00.
+        ///   Looks up a localized string similar to #AF2E00.
         /// </summary>
         internal static string OrangeColor {
             get {
@@ -175,7 +175,7 @@ namespace DeviceDataModel.Resources
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} days ago.
+        ///   Looks up a localized string similar to {0:0} days ago.
         /// </summary>
         internal static string SyncDaysAgo {
             get {
@@ -193,7 +193,7 @@ namespace DeviceDataModel.Resources
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} hours..
+        ///   Looks up a localized string similar to within the last 24 hours.
         /// </summary>
         internal static string SyncIn24Hrs {
             get {
@@ -202,7 +202,7 @@ namespace DeviceDataModel.Resources
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to &lt; 3 months ago.
+        ///   Looks up a localized string similar to never.
         /// </summary>
         internal static string SyncNever {
             get {
@@ -220,7 +220,7 @@ namespace DeviceDataModel.Resources
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to time of last sync.
+        ///   Looks up a localized string similar to time of last sync: .
         /// </summary>
         internal static string TimeOfLastSyncText {
             get {
