@@ -65,6 +65,11 @@ namespace Tests
             _pump.WaitForExit();
         }
 
+        /// <summary>
+        /// The pump falls silent while paused and answers again, in the same state, once resumed.
+        /// </summary>
+        public void PausePump(bool paused) => Process.Start("kill", $"-{(paused ? "STOP" : "CONT")} {_pump.Id}").WaitForExit();
+
         public static string RepositoryRoot
         {
             get

@@ -239,9 +239,12 @@ namespace ModbusFramework
                     }
                     else
                     {
-                        // When no transactions are pending this branch has no sleep, so the loop
-                        // polls continuously.
-                        ProcessNextTransactionRequest();
+                        // Sleeping 1 ms when no transaction was pending stops the loop from
+                        // spinning at full CPU, as in the top-priority branch.
+                        if (!ProcessNextTransactionRequest())
+                        {
+                            Thread.Sleep(1);
+                        }
                     }
                 }
             }
@@ -277,8 +280,12 @@ namespace ModbusFramework
             return _driverDataManager.GetMaster(channelName);
         }
 
-        private void ProcessNextTransactionRequest()
+        /// <summary>
+        /// True when a channel had a transaction request pending.
+        /// </summary>
+        private bool ProcessNextTransactionRequest()
         {
+            var pending = false;
             // Each channel gets at most one request per pass, so one busy channel cannot starve
             // the others.
             foreach (var driverData in _driverDataManager.GetCommsDataEntries())
@@ -287,6 +294,7 @@ namespace ModbusFramework
                 {
                     var nextRequest =
                         driverData?.TransactionManager?.ExtractNextTransactionRequest() as IModbusRequest;
+                    pending |= nextRequest != null;
                     // Closing and Initialised are checked after extraction, so a request taken at
                     // shutdown or before initialisation is dropped rather than sent.
                     if (nextRequest != null && !Closing && Initialised)
@@ -305,6 +313,7 @@ namespace ModbusFramework
                     _logger.Debug(ex.Message);
                 }
             }
+            return pending;
         }
 
         private void ProcessRequest(IModbusMaster master, IModbusRequest request)

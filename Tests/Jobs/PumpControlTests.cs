@@ -1,3 +1,4 @@
+using System.Threading;
 using CoreComponents.UseCaseInteractors;
 using InterfaceAdapters.Presenters;
 using InterfaceAdapters.PumpControl;
@@ -15,8 +16,9 @@ namespace Tests.Jobs
         private sealed class StatusPresenter : IPumpStatusPresenter
         {
             public PresentationPumpStatusData Status { get; private set; }
+            public int StatusReports { get; private set; }
             public bool Alarm { get; private set; }
-            public void StatusUpdateAvailable(PresentationPumpStatusData status) => Status = status;
+            public void StatusUpdateAvailable(PresentationPumpStatusData status) { Status = status; StatusReports++; }
             public void AlarmSetState(bool active) => Alarm = active;
         }
 
@@ -29,7 +31,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void StopAndStartReachThePump_TheIndicatorsFollowItsStatusRegister()
+        public void StopAndStartReachThePump_TheIndicatorsFollowItsStatusRegister_AlsoWhenItIsSelectedAgainAfterADrop()
         {
             using var pump = new MonitoredPump();
             var (control, status, _) = Join(pump);
@@ -49,6 +51,17 @@ namespace Tests.Jobs
 
             control.StartPump();
             Assert.True(Until.True(() => presenter.Status.PumpStatusDescription == "Accelerating"));
+
+            // Silent until it is dropped, then selected again while it still reports accelerating:
+            // the indicators are told its status anew.
+            pump.Pump.ExpectSilence();
+            pump.Pump.Line.PausePump(true);
+            Assert.True(Until.True(() => pump.Pump.Broker.ActiveDevice == null));
+            pump.Pump.Line.PausePump(false);
+            Thread.Sleep(500);
+            var reports = presenter.StatusReports;
+            pump.Pump.Activate();
+            Assert.True(Until.True(() => presenter.StatusReports > reports && presenter.Status.PumpStatusDescription == "Accelerating"));
         }
 
         [Fact]

@@ -333,6 +333,9 @@ namespace SolmeTor.Pump
             try
             {
                 _activeDevice = device;
+                // Forgotten as at the start, so the new device's status and alarm are passed on.
+                _statusValue = 0;
+                _alarmValue = 0;
 
                 var sequences = SettingsConfig.OperationSequences.Sequences.Where(x => x.Id == ResourceStrings.MonitorParameterConfigId).ToList();
 
