@@ -2,10 +2,16 @@ using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
+using Access;
 using Common;
+using ConfigurationSettings;
+using ConnectionManager;
+using CoreComponents.DomainEntities;
+using CoreComponents.UseCaseInteractors;
 using EvvaNor;
 using FeuuData;
 using FeuuDataInterfaces;
+using InterfaceAdapters.UserAccess;
 using ModbusDeviceInterfaces;
 using ModbusFramework;
 using ModbusFramework.ResponseHandler;
@@ -28,9 +34,12 @@ namespace Tests.Update
     /// </summary>
     public sealed class UpdateBench : IDisposable
     {
+        private readonly ParameterSetUpdateController _parameterSetUpdates;
+
         public PumpLine Line { get; }
         public FeuuDatabase Database { get; } = new FeuuDatabase();
         public ModbusFrameworkController Controller { get; }
+        public ModbusDriverWrapper Driver { get; }
         public UpgradeFiles UpgradeFiles { get; } = new UpgradeFiles();
         public PumpUpdaterGateway Gateway { get; }
         public PumpUpdateSearchController Search { get; }
@@ -50,13 +59,14 @@ namespace Tests.Update
             Controller = new ModbusFrameworkController(commsDriver);
             Controller.Connect(Line.Port, 19200, 8, LinkParity.None, LinkStopBits.One, 1);
 
-            var driver = new ModbusDriverWrapper(commsDriver, logger, TransactionPriority.Standard);
+            Driver = new ModbusDriverWrapper(commsDriver, logger, TransactionPriority.Standard);
             var notifier = new SoftwareUpdateProgressNotifier();
             var selector = new PumpUpdateModuleSelector(notifier, new ModbusResponseHandlerFactory(), logger, new NextSoftwareScanner(), new NxdsClientInterfaceScanner());
-            var wrapper = new PumpUpdaterWrapper(driver, selector, notifier);
-            Gateway = new PumpUpdaterGateway(driver, wrapper,
+            var wrapper = new PumpUpdaterWrapper(Driver, selector, notifier);
+            _parameterSetUpdates = new ParameterSetUpdateController(wrapper, UpgradeFiles, Database.ParameterSets, Database.Files);
+            Gateway = new PumpUpdaterGateway(Driver, wrapper,
                 new FirmwareUpdateController(wrapper, UpgradeFiles, Database.Firmware, Database.Files),
-                new ParameterSetUpdateController(wrapper, UpgradeFiles, Database.ParameterSets, Database.Files),
+                _parameterSetUpdates,
                 new LoadUpdateItemController(new FirmwareLoader(Database.Firmware, Database.Files, Database.FileTypes),
                     new ParameterSetLoader(Database.ParameterSets, Database.Files, Database.FileTypes)));
             Search = new PumpUpdateSearchController(selector, Gateway, UpgradeFiles, Database.Firmware, Database.ParameterSets);
@@ -82,6 +92,19 @@ namespace Tests.Update
 
         public InEXTParameterInformation ParameterSet(string name) =>
             Database.ParameterSets.GetnEXTParameterInformationList().Single(set => set.ParameterSetName == name);
+
+        /// <summary>
+        /// The update's use case over the bench's parts, with a connection broker of its own on
+        /// which no device is activated, as the program's container builds it.
+        /// </summary>
+        public PumpUpdaterInteractor Interactor(IAccessControl access)
+        {
+            var logger = new SystemLogWrapper();
+            var config = Configuration.Create(logger);
+            var broker = new DeviceConnectionBroker(config, new AvailableDevices(), new SelronexPumpGateway(config, Controller, new PumpRequestHelper(), logger),
+                logger, new CommsSettingsDataConfigModel(new ExternalConfigFileReader(), logger));
+            return new PumpUpdaterInteractor(Search, _parameterSetUpdates, Gateway, broker, new PumpUpdateSettings(), new AccessLevelsGateway(), access, logger);
+        }
 
         /// <summary>
         /// True once a recorded line starts with the text, false when none does after the timeout.

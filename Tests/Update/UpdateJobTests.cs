@@ -1,4 +1,8 @@
+using System.Collections.Concurrent;
+using System.IO;
 using System.Linq;
+using Access;
+using InterfaceAdapters.UserAccess;
 using Tests.Database;
 using Xunit;
 
@@ -63,6 +67,38 @@ namespace Tests.Update
 
             Assert.True(bench.Saw("error", 30000), string.Join(", ", bench.Events));
             Assert.DoesNotContain("complete", bench.Events);
+        }
+
+        [DatabaseFact]
+        public void FirmwareAndThenAParameterSetChosenFromFiles_AreBothWrittenByTheWizardsUpdate()
+        {
+            using var bench = new UpdateBench();
+            var folder = SyncServer.StoredFiles();
+            // The set is made for the chosen firmware, not the pump's present one, so only a
+            // developer may choose it; that level's password hash is a placeholder, so the user
+            // starts at it.
+            var access = new AccessControl();
+            access.Init(AccessLevels.GetAccessLevels().Where(level => level.Level.Level == AccessLevels.Developer));
+            var interactor = bench.Interactor(access);
+            var wizard = new ConcurrentQueue<string>();
+            interactor.OnFirmwareUpdateComplete += () => wizard.Enqueue("firmware updated");
+            interactor.OnParameterSetUpdateComplete += () => wizard.Enqueue("parameter set updated");
+            interactor.OnFullUpdateComplete += () => wizard.Enqueue("update complete");
+
+            interactor.Search();
+            Assert.True(bench.Saw("firmware up to date"), string.Join(", ", bench.Events));
+            interactor.SelectSoftwareFile(Path.Combine(folder, "B39649500D.hdr"));
+            interactor.SelectParameterFile(Path.Combine(folder, "D39649300B.txt"));
+            // Next on the first page, then on each finished step until the wizard shows the update complete.
+            interactor.FindCandidateUpdateOptions();
+            for (var steps = 1; Jobs.Until.True(() => wizard.Count >= steps, 60000) && wizard.Last() != "update complete"; steps++)
+            {
+                interactor.SelectNextUpdateInProgressStep();
+            }
+
+            Assert.Equal(new[] { "firmware updated", "parameter set updated", "update complete" }, wizard);
+            Assert.Equal(new[] { "1/0", "1/1", "1/2", "1/3", "2/0", "2/1" }, bench.FileRecordsWritten());
+            Assert.Equal("D39649300 B", bench.ReadText(32, 8));
         }
     }
 }

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using PumpUpdater;
+using PumpUpdater.DownloadFiles;
 using PumpUpdaterInterfaces;
 using Tests.Database;
 using Xunit;
@@ -71,6 +73,25 @@ namespace Tests.Update
             bench.Searched();
 
             Assert.True(bench.Lines("pump ").Any(), string.Join(", ", bench.Events));
+        }
+
+        [DatabaseFact]
+        public void TheRecordCountsAnnounced_CountAShortLastRecord_AsTheRecordsSent()
+        {
+            using var bench = new UpdateBench();
+            var dispatcher = new PumpMessageDispatcher();
+            dispatcher.Open(bench.Driver);
+            var downloader = new UpgradeFileDownloader(dispatcher);
+            downloader.Setup(new byte[700], new byte[300]);
+
+            // As the flash does: the count goes up after each record sent, and a null record ends the file.
+            while (downloader.DownloadBinFileRecord(1, 1) != null) downloader.RecordsProcessedCount++;
+            downloader.RecordsProcessedCount = 0;
+            while (downloader.DownloadDatFileRecord(1, 2) != null) downloader.RecordsProcessedCount++;
+
+            Assert.True(Jobs.Until.True(() => bench.FileRecordsWritten().Length == 9), string.Join(", ", bench.FileRecordsWritten()));
+            Assert.Equal(new[] { "1/0", "1/1", "1/2", "1/3", "1/4", "1/5", "2/0", "2/1", "2/2" }, bench.FileRecordsWritten());
+            Assert.Equal((6L, 3L), (downloader.BinFileRecordCount, downloader.DatFileRecordCount));
         }
     }
 }

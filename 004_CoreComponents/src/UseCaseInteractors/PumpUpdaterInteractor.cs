@@ -271,10 +271,9 @@ namespace CoreComponents.UseCaseInteractors
                 _manuallyLoadParamSet = true;
                 OnProposedParameterSetName?.Invoke((string)paramInfo.ParameterSetName.Clone());
 
-                // The update drops to parameters only unless both the pump and the client
-                // interface software were loaded by hand. Parameters loaded together with both
-                // software files stay part of the full update.
-                if ((!_manuallyLoadFirmware) || (!_manuallyLoadClientInterfaceFirmware) ||
+                // The update drops to parameters only when no software was loaded by hand; a set
+                // chosen after hand-loaded software stays part of the full update.
+                if (((!_manuallyLoadFirmware) && (!_manuallyLoadClientInterfaceFirmware)) ||
                     (_pumpUpdateSettings.UpdateType == PumpUpdateType.UPDATE_PARAMETERS_ONLY))
                 {
                     _pumpUpdateSettings.UpdateType = PumpUpdateType.UPDATE_PARAMETERS_ONLY;

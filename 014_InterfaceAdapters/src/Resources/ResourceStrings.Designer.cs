@@ -264,7 +264,7 @@ namespace InterfaceAdapters.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Unable to read the pump software version. Failed to read some basic pump status. Please check the communication with the pump..
+        ///   Looks up a localized string similar to Your user level may not make this pump software update: log in at a higher level, or choose software compatible with the pump..
         /// </summary>
         internal static string InvalidUserActionForFirmwareUpdate {
             get {
@@ -273,7 +273,7 @@ namespace InterfaceAdapters.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Unable to read the pump parameter set version. Failed to read some basic pump status. Please check the communication with the pump..
+        ///   Looks up a localized string similar to Your user level may not make this parameter set update: log in at a higher level, or choose a parameter set compatible with the pump..
         /// </summary>
         internal static string InvalidUserActionForParamSetUpdate {
             get {
@@ -282,7 +282,7 @@ namespace InterfaceAdapters.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Unable to read the client interface software version. Failed to read some basic pump status. Please check the communication with the pump..
+        ///   Looks up a localized string similar to Your user level may not make this client interface software update: log in at a higher level, or choose software compatible with the client interface..
         /// </summary>
         internal static string InvalidUserActionForSoftwareUpdate {
             get {

@@ -32,11 +32,11 @@ namespace PumpUpdater.DownloadFiles
         }
 
         /// <summary>
-        /// Uses integer division, so a trailing partial record is not counted. For example, a
-        /// length of 300 gives 2, although 3 records are sent.
+        /// Counts a trailing partial record too, as it is sent padded. For example, a length of
+        /// 300 gives 3.
         /// </summary>
-        public long BinFileRecordCount => _binFileReader.BaseStream.Length / 128;
-        public long DatFileRecordCount => _datFileReader.BaseStream.Length / 128;
+        public long BinFileRecordCount => (_binFileReader.BaseStream.Length + 127) / 128;
+        public long DatFileRecordCount => (_datFileReader.BaseStream.Length + 127) / 128;
         public ushort RecordsProcessedCount
         {
             get;
