@@ -107,7 +107,8 @@ namespace ConfigurationSettings
             }
             catch(Exception exp)
             {
-                _logger?.Debug(exp.Message);
+                _logger?.Error(exp.Message);
+                throw;
             }
         }
 
