@@ -20,7 +20,7 @@ namespace ConfigurationSettings
         private ISystemLogWrapper _logger;
 
         /// <summary>
-        /// Stays null when the resource is empty, and then both lookups below fail.
+        /// Stays null when the resource is empty, and then both lookups below find nothing.
         /// </summary>
         public FeatureUserAccessLevel UpdateFeatureAccess { get; set; }
 
@@ -59,15 +59,15 @@ namespace ConfigurationSettings
         /// <returns></returns>
         public List<Operations> GetFeatureAccessLevel(string featureName, string currentUser)
         {
-            // Throws NullReferenceException when the feature or user type is not found, since
-            // FirstOrDefault gives null. Matching is exact and case-sensitive.
-            return UpdateFeatureAccess.FeatureUserAccessDetails
+            // Returns an empty list when the feature or user type is not found. Matching is exact
+            // and case-sensitive.
+            return UpdateFeatureAccess?.FeatureUserAccessDetails?
                 .Where(featureInfo => featureInfo.Feature.Equals(featureName))
-                .FirstOrDefault()
-                .RestrictedOperations
+                .FirstOrDefault()?
+                .RestrictedOperations?
                 .Where(x => x.UserType.Equals(currentUser))
-                .FirstOrDefault()
-                .Operations;
+                .FirstOrDefault()?
+                .Operations ?? new List<Operations>();
         }
 
         /// <summary>
@@ -81,8 +81,8 @@ namespace ConfigurationSettings
             {
                 // A feature with no Pumps list throws inside Any and ends as null.
                 operations = UpdateFeatureAccess.FeatureUserAccessDetails
-                .Where(featureDetails => featureDetails.Pumps.Any(x => x.family == deviceFamily && x.variant == deviceVariant))
                 .Where(x => x.Feature == featureName)
+                .Where(featureDetails => featureDetails.Pumps.Any(x => x.family == deviceFamily && x.variant == deviceVariant))
                 .FirstOrDefault()
                 .RestrictedOperations
                 .Where(x => x.UserType.Equals(currentUser))
