@@ -185,6 +185,11 @@ namespace ConnectionManager
                         {
                             activatedDeviceData = ActivateDevice(newActiveDeviceData);
                         }
+
+                        if(activatedDeviceData == null)
+                        {
+                            ActiveDevice = null;
+                        }
                     }, activateDeviceCancellationTokenSource.Token);
                 }
             }
