@@ -141,25 +141,26 @@ namespace ConnectionManager
 
         private async Task DetectDevice(uint deviceId, string channel, ushort address)
         {
+            CancellationTokenSource probeCancellationTokenSource = null;
+
             try
             {
-                detectDeviceCancellationTokenSource = new CancellationTokenSource();
+                probeCancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(cancellationTokenSource.Token);
 
                 await Task.Run(async () =>
                 {
                     // Cancellation is checked only before the probe starts, not during it.
-                    detectDeviceCancellationTokenSource.Token.ThrowIfCancellationRequested();
+                    probeCancellationTokenSource.Token.ThrowIfCancellationRequested();
 
                     await NotifyHandlersIfDeviceIsAvailable(deviceId, channel, address);
 
-                }, detectDeviceCancellationTokenSource.Token);
+                }, probeCancellationTokenSource.Token);
             }
             catch(OperationCanceledException)
             {}
             finally
             {
-                detectDeviceCancellationTokenSource?.Dispose();
-                detectDeviceCancellationTokenSource = null;
+                probeCancellationTokenSource?.Dispose();
             }
         }
 
