@@ -262,20 +262,25 @@ namespace ConnectionManager
             DeviceData device = null;
 
             int retryAttempts = 0;
-            for (int i = 0; i < MAX_SCAN_CYCLES; i++)
+            try
             {
-                retryAttempts = i;
-                _modbusFramework.SetRetryAttempts(basicDeviceData.Channel, retryAttempts);
-                device = GetIdentifiedPumpDeviceData(basicDeviceData);
-                if (device != null)
+                for (int i = 0; i < MAX_SCAN_CYCLES; i++)
                 {
-                    break;
+                    retryAttempts = i;
+                    _modbusFramework.SetRetryAttempts(basicDeviceData.Channel, retryAttempts);
+                    device = GetIdentifiedPumpDeviceData(basicDeviceData);
+                    if (device != null)
+                    {
+                        break;
+                    }
                 }
             }
+            finally
+            {
+                _identifiedDevicesData.Remove(basicDeviceData.DeviceId);
 
-            _modbusFramework.SetRetryAttempts(basicDeviceData.Channel, STANDARD_RETRY_ATTEMPTS);
-
-            _identifiedDevicesData.Remove(basicDeviceData.DeviceId);
+                _modbusFramework.SetRetryAttempts(basicDeviceData.Channel, STANDARD_RETRY_ATTEMPTS);
+            }
 
             return device; // will return null if not found, this call is used when scanning addresses to find pumps
         }
@@ -586,10 +591,10 @@ namespace ConnectionManager
                 {
                     // The reply is compared as a prefix. For example, with TypeIdLength 8 and a
                     // 5-character reply, the 5 reply characters are compared with 8 reference
-                    // characters, and that can never match. Profiles whose reference value is
+                    // characters, with trailing spaces ignored on both sides. Profiles whose reference value is
                     // shorter than the length throw and are skipped.
                     ushort length = (ushort)Math.Min(profile.TypeIdLength, deviceTypeId.Length);
-                    if (deviceTypeId.Substring(0, length) == profile.TypeIdReferenceValue.Substring(0, profile.TypeIdLength))
+                    if (deviceTypeId.Substring(0, length).TrimEnd(' ') == profile.TypeIdReferenceValue.Substring(0, profile.TypeIdLength).TrimEnd(' '))
                     {
                         referenceProfile = profile;
                         break;
@@ -610,7 +615,7 @@ namespace ConnectionManager
                 try
                 {
                     ushort length = (ushort)Math.Min(profile.Type2IdLength, deviceTypeId.Length);
-                    if (deviceTypeId.Substring(0, length) == profile.Type2IdReferenceValue.Substring(0, profile.Type2IdLength))
+                    if (deviceTypeId.Substring(0, length).TrimEnd(' ') == profile.Type2IdReferenceValue.Substring(0, profile.Type2IdLength).TrimEnd(' '))
                     {
                         referenceProfile = profile;
                         break;
