@@ -44,8 +44,11 @@ namespace CoreComponents.UseCaseInteractors
                 await _gateway.StartBearingConditioningAsync();
                 // Marked in progress as soon as the start call returns, so polling speeds up
                 // before the device confirms it.
-                _isBconInProgress = true;
-                CalculatePeriodicStatusRequestInterval();
+                if (_statusTimer != null)
+                {
+                    _isBconInProgress = true;
+                    CalculatePeriodicStatusRequestInterval();
+                }
             }
         }
 
