@@ -365,9 +365,10 @@ namespace CoreComponents.UseCaseInteractors
                 // Cancel clears the proposals, the manual flags and the bootloader flags, and
                 // aborts the gateway. Listeners of OnFullUpdateComplete therefore see the reset
                 // state.
+                bool wasInBootLoader = _inBootLoader;
                 Cancel();
                 OnFullUpdateComplete?.Invoke();
-                if (_inBootLoader)
+                if (wasInBootLoader)
                 {
                     _connectionBroker.DropConnection();
                 }
