@@ -64,7 +64,16 @@ namespace CoreComponents.UseCaseInteractors
 
 		private async Task StartDeviceSearch(Action<IEnumerable<DeviceData>> availableDevicesHandler, Action searchCompleteHandler)
 		{
-			var availableDevices = await _deviceScanner.DetectAvailableDevices(availableDevicesHandler).ConfigureAwait(false);
+			_doingDeviceScan = true;
+			IEnumerable<DeviceData> availableDevices;
+			try
+			{
+				availableDevices = await _deviceScanner.DetectAvailableDevices(availableDevicesHandler).ConfigureAwait(false);
+			}
+			finally
+			{
+				_doingDeviceScan = false;
+			}
 			
 			// Only a null result is forwarded here; a non-null list is expected to reach the
 			// handler through the detector itself.
