@@ -119,7 +119,7 @@ namespace DeviceDataModel
 
         /// <summary>
         /// Copy constructor. Channel is cloned without a null check, so a null Channel throws.
-        /// BootloaderId and InBootloader are not copied.
+        /// BootloaderId and InBootloader are copied as well.
         /// </summary>
         public DeviceData(DeviceData deviceData)
         {
@@ -128,6 +128,8 @@ namespace DeviceDataModel
             DeviceType = deviceData.DeviceType;
             DeviceAddress = deviceData.DeviceAddress;
             VentValveCloseOptionEnabled = deviceData.VentValveCloseOptionEnabled;
+            BootloaderId = deviceData.BootloaderId;
+            InBootloader = deviceData.InBootloader;
 
             // Now deep copy all the strings
             if (deviceData.DeviceFamily != null) DeviceFamily = (string)deviceData.DeviceFamily.Clone();
