@@ -130,7 +130,7 @@ namespace BrasaNex.ExtensionMethods
       {
         return null;
       }
-      return BitConverter.ToUInt16( Reverse ( value ) , 0);
+      return BitConverter.ToUInt16( Reverse ( value.SubArray ( 0 , 2 ) ) , 0);
     }
 
     public static T GetEnum<T> ( this String value )
