@@ -82,9 +82,9 @@ namespace BrasaNex
         {
             get
             {
-                // The map is built on first access and then kept for the life of the instance.
+                // The map is built on first access and then kept until the next Open.
                 // Each lifetime entry holds whatever history object reference was current at that
-                // moment, and Open replacing the history objects later does not rebuild the map.
+                // moment, so Open clears the map whenever it replaces the history objects.
                 return _parameterInformationMap ?? (_parameterInformationMap = new Dictionary<ushort, ParameterInformation>
                 {
                     //Pump Version Data map.
@@ -178,6 +178,7 @@ namespace BrasaNex
             _driveHistory = new DriveHistory();
             _pumpHistory = new PumpHistory();
             _identifier = new PumpIdData();
+            _parameterInformationMap = null;
             // A transaction is started only when CurrentDevice is already set, so CurrentDevice
             // must be assigned before Open for any read to be sent.
             InitReadProcessTransaction();
@@ -440,6 +441,7 @@ namespace BrasaNex
                 {
                     // The state changes to FaultLogProcess before the first request, so the
                     // replies for the entry go to FaultLogState.
+                    _faultLogEntry = new FaultLogEntry { Count = _currentLogEntry };
                     RequestFaultLogEntry(_currentLogEntry);
                 }
                 else
