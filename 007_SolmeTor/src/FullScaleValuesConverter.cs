@@ -19,8 +19,8 @@ namespace SolmeTor
         }
 
         /// <summary>
-        /// For example, 2500 W with the default full scale gives 16384. Negative results, or
-        /// results above 65535, make Convert.ToUInt16 throw OverflowException.
+        /// For example, 2500 W with the default full scale gives 16384. Negative results are
+        /// stored as two's complement; results above 65535 or below -32768 throw OverflowException.
         /// </summary>
         public ushort WattsToRawRegisterData(float watts)
         {
@@ -63,7 +63,10 @@ namespace SolmeTor
         private ushort RealToQ15(float value, float fsv)
         {
             // Convert.ToUInt16 rounds to the nearest integer rather than truncating.
-            return Convert.ToUInt16((value * 32768) / fsv);
+            float scaled = (value * 32768) / fsv;
+            if (scaled < 0)
+                return unchecked((ushort)Convert.ToInt16(scaled));
+            return Convert.ToUInt16(scaled);
         }
     }
 }
