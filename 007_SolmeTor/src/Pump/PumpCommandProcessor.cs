@@ -47,6 +47,8 @@ namespace SolmeTor.Pump
             // Commands are dropped without notice when no device is active.
             if (ActiveDevice != null)
             {
+                if (_modbusTransaction == null)
+                    InitMonitorTransaction();
                 RequestCommandStatus();
                 // The register is written with zero before the command, so the pump always sees a
                 // change even when the same command is repeated.
@@ -72,8 +74,8 @@ namespace SolmeTor.Pump
         {
             try
             {
-                // Reads depend on the transaction from InitMonitorTransaction; without it this
-                // throws a NullReferenceException, which is not caught.
+                // Reads depend on the transaction from InitMonitorTransaction, made by Start or,
+                // if Start has not run yet, by SystemCommand.
                 _modbusController.ReadData(ActiveDevice.DeviceAddress, ActiveDevice.Channel, _modbusTransaction.TransactionId, address, length);
 
                 return true;
