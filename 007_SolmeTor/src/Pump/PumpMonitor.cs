@@ -39,7 +39,7 @@ namespace SolmeTor.Pump
         public event Alarm OnAlarm;
         /// <summary>
         /// Empty default handlers let these events be raised without a null check; OnAlarm has none
-        /// and throws if nobody subscribes.
+        /// and is raised with a null check.
         /// </summary>
         public event FullScaleValuesUpdate OnFullScaleValues = delegate { };
         public event StatusReceived OnStatusReceived = delegate { };
@@ -217,7 +217,7 @@ namespace SolmeTor.Pump
                 // stored value also starts at zero.
                 if (_alarmValue != alarmValue)
                 {
-                    OnAlarm(_activeDevice.DeviceAddress,
+                    OnAlarm?.Invoke(_activeDevice.DeviceAddress,
                         (alarmValue & AlarmStatusMask) > 0);
                     _alarmValue = alarmValue;
                 }
