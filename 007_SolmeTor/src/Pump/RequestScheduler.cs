@@ -41,14 +41,18 @@ namespace SolmeTor.Pump
             get => _activeDevice;
             set
             {
-                _activeDevice = value;
-                GetSequencesForActiveDevice();
-                // Monitoring is switched off before the new transaction starts and back on inside
-                // it, so ticks skip the device change.
-                if (_monitoring)
+                lock (_lockObject)
                 {
+                    var wasMonitoring = _monitoring;
                     _monitoring = false;
-                    InitMonitorTransaction();
+                    _activeDevice = value;
+                    GetSequencesForActiveDevice();
+                    // Monitoring is switched off before the new transaction starts and back on inside
+                    // it, so ticks skip the device change.
+                    if (wasMonitoring)
+                    {
+                        InitMonitorTransaction();
+                    }
                 }
             }
         }
