@@ -343,13 +343,13 @@ namespace EvvaNor
                     }
                 }
 
-                // Update and create results are ignored. A failed download inside either call
-                // still leaves this stage reporting success.
-                await SyncFileData(SyncItemsToUpdate, true);
-                await SyncFileData(SyncItemsToCreate, false);
+                // Both update and create run. A failed download inside either call makes this
+                // stage report failure.
+                var updated = await SyncFileData(SyncItemsToUpdate, true);
+                var created = await SyncFileData(SyncItemsToCreate, false);
 
 
-                return true;
+                return updated && created;
             }
             catch
             {
