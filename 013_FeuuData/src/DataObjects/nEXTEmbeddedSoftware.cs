@@ -296,9 +296,9 @@ namespace FeuuData.DataObjects
             }
             set
             {
-                // A null value leaves the existing list untouched. Otherwise the whole list is
-                // replaced by the deserialized one.
-                if (_CompatiblePumpModelListXML != string.Empty && value != null)
+                // A null or empty value leaves the existing list untouched. Otherwise the whole list
+                // is replaced by the deserialized one.
+                if (!string.IsNullOrEmpty(value))
                 {
                     XmlSerializer ser = new XmlSerializer(typeof(List<CompatiblePumpModel>));
                     // The text must have the root element XmlSerializer writes for
@@ -319,7 +319,7 @@ namespace FeuuData.DataObjects
             }
             set
             {
-                if (_CompatibleProcessorBoardListXML != string.Empty)
+                if (!string.IsNullOrEmpty(value))
                 {
                     XmlSerializer ser = new XmlSerializer(typeof(List<CompatibleProcessorBoard>));
                     this._CompatibleProcessorBoardList = (List<CompatibleProcessorBoard>)ser.Deserialize(new StringReader(value));
@@ -335,9 +335,7 @@ namespace FeuuData.DataObjects
             }
             set
             {
-                // Reading the property here reserializes the current list before the comparison,
-                // and that also refreshes the cached field.
-                if (this.CompatibleBootLoaderListXML != string.Empty)
+                if (!string.IsNullOrEmpty(value))
                 {
                     XmlSerializer ser = new XmlSerializer(typeof(List<CompatibleBootLoader>));
                     // Assigns through the public property rather than the field. The effect is the
@@ -355,7 +353,7 @@ namespace FeuuData.DataObjects
             }
             set
             {
-                if (_CompatibleDriveFirmwareListXML != string.Empty)
+                if (!string.IsNullOrEmpty(value))
                 {
                     XmlSerializer ser = new XmlSerializer(typeof(List<CompatibleDriveFirmware>));
                     this._CompatibleDriveFirmwareList = (List<CompatibleDriveFirmware>)ser.Deserialize(new StringReader(value));
@@ -371,7 +369,7 @@ namespace FeuuData.DataObjects
             }
             set
             {
-                if (_CompatibleDriveModuleListXML != string.Empty)
+                if (!string.IsNullOrEmpty(value))
                 {
                     XmlSerializer ser = new XmlSerializer(typeof(List<CompatibleDriveModule>));
                     this._CompatibleDriveModuleList = (List<CompatibleDriveModule>)ser.Deserialize(new StringReader(value));
@@ -387,7 +385,7 @@ namespace FeuuData.DataObjects
             }
             set
             {
-                if (_fileInformationListXML != string.Empty)
+                if (!string.IsNullOrEmpty(value))
                 {
                     XmlSerializer ser = new XmlSerializer(typeof(List<FileInformation>));
                     this._fileInformationList = (List<FileInformation>)ser.Deserialize(new StringReader(value));
