@@ -45,9 +45,8 @@ namespace FeuuData
         /// <returns>FileData class if found for GUID. Otherwise null if not found</returns>
         public FileData GetFileByID(Guid ID)
         {
-            FileData Retrieve = new FileData();
-            // On an exception this returns a new empty FileData rather than null. A null result
-            // only comes from the repository itself.
+            FileData Retrieve = null;
+            // On an exception this returns null, the same as a file that was not found.
             try { Retrieve = dataRepo.GetFileByID(ID); } catch { }
             return Retrieve;
         }
