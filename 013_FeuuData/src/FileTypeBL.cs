@@ -53,8 +53,8 @@ namespace FeuuData
         /// <returns>FileType class if found for GUID. Otherwise null if not found</returns>
         public FileType GetFileTypeByID(Guid ID)
         {
-            FileType Retrieve = new FileType();
-            // On an exception this returns a new empty FileType rather than null.
+            FileType Retrieve = null;
+            // On an exception this returns null.
             try { Retrieve = _dataRepo.GetFileTypeByID(ID); } catch { }
             return Retrieve;
         }
