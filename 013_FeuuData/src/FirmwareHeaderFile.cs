@@ -314,8 +314,8 @@ namespace FeuuData
             }
 
             // A header, four descriptive lines and at least one three-line file entry plus the
-            // final FILE CRC make eleven lines; fewer returns false without an error message.
-            if (lineTokens.Count < 11)
+            // final FILE CRC make nine lines; fewer returns false without an error message.
+            if (lineTokens.Count < 9)
             {
                 return false;
             }
