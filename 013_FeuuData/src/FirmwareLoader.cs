@@ -111,11 +111,9 @@ namespace FeuuData
             using (BinaryReader br = new BinaryReader(File.Open(path, FileMode.Open, FileAccess.Read)))
             {
                 string cs = checksum;
-                // Drops the first two characters of any checksum longer than two characters before
-                // parsing it as hex; the decimal text stored is the parsed value.
-                if (checksum.Length > 2) cs = checksum.Remove(0, 2);
-                string crc = int.Parse(cs,
-                    System.Globalization.NumberStyles.HexNumber).ToString();
+                // Parses the checksum as decimal text; the decimal text stored is the parsed value.
+                string crc = uint.Parse(cs,
+                    System.Globalization.NumberStyles.None).ToString();
                 byte[] data = br.ReadBytes((int)(br.BaseStream.Length)); //binary file is small enough
 
                 var typeCollection = from t in _fileType.GetFileTypes()
