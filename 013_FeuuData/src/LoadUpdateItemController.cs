@@ -62,7 +62,7 @@ namespace FeuuData
 					// Argument order here is module, application, bootloader, control PCA, unlike
 					// the firmware finder calls.
 					IEnumerable<nEXTParameterInformation> matchAll=UpdateFinder.FindParameterSets(id.Module, id.Application, id.Bootloader,  id.ControlPca, new List<nEXTParameterInformation> {(nEXTParameterInformation)parameterInfo} );
-					matches= matchAll==null ? null : matchAll.ToList();
+					matches= matchAll==null ? new List<nEXTParameterInformation>() : matchAll.ToList();
 				}
 			}
 			catch{
