@@ -213,7 +213,7 @@ namespace FeuuData
                     }
                 }
 
-                return listCurrentModule.ToArray();
+                return string.IsNullOrEmpty(currentModule) ? intermediate.ToArray() : listCurrentModule.ToArray();
             }
         }
     }
