@@ -28,8 +28,8 @@ namespace InterfaceAdapters.Alerts
         private ProcessingStage _currentProcessingStage;
 
         /// <summary>
-        /// Reloads the specification on each call and starts a new transaction. A read already in
-        /// progress keeps its current stage.
+        /// Reloads the specification on each call and starts a new transaction. Each read starts
+        /// again at the basic stage.
         /// </summary>
         public void ReadData(Action<AlertsData> dataAvailableHandler)
         {
@@ -38,10 +38,7 @@ namespace InterfaceAdapters.Alerts
                 if(_activeDevice != null)
                 {
                     Init();
-                    if(_currentProcessingStage == ProcessingStage.IDLE)
-                    {
-                        _currentProcessingStage = ProcessingStage.BASIC_ALERT_DATA;
-                    }
+                    _currentProcessingStage = ProcessingStage.BASIC_ALERT_DATA;
 
                     _dataAvailableHandler = dataAvailableHandler;
 
@@ -123,9 +120,12 @@ namespace InterfaceAdapters.Alerts
                                 1);
                             break;
                         }
-                        // Reached at EXTENDED_DATA2, and also at IDLE if a reply arrives after
-                        // Reset. In the IDLE case, decoding needs all three stages to have been
-                        // stored.
+                        // A reply that arrives after Reset is ignored.
+                        case ProcessingStage.IDLE:
+                        {
+                            break;
+                        }
+                        // Reached at EXTENDED_DATA2.
                         default:
                         {
                             ProcessReceivedAlertData();
