@@ -90,21 +90,22 @@ namespace InterfaceAdapters.BearingConditioning
         {
             _deviceId = deviceId;
             _deviceAddress = deviceAddress;
-            _deviceChannelName = deviceChannelName;
             
             if(_transaction != null)
             {
                 _modbusController.EndTransaction(
-                    deviceChannelName, 
+                    _deviceChannelName, 
                     _transaction.TransactionId);
             }
 
             if(_requestStatusTransaction != null)
             {
                 _modbusController.EndTransaction(
-                    deviceChannelName, 
+                    _deviceChannelName, 
                     _requestStatusTransaction.TransactionId);
             }
+
+            _deviceChannelName = deviceChannelName;
 
             if(deviceId > 0 && !string.IsNullOrEmpty(deviceChannelName))
             {
