@@ -165,7 +165,7 @@ namespace InterfaceAdapters
 
                     if (ValidateSettings(settings))
                     {
-                        return settings.ParameterSettings;
+                        return settings.ParamData;
                     }
                 }
                 else
@@ -218,6 +218,14 @@ namespace InterfaceAdapters
         private bool ValidateSettings(ConfigurationSettings settings)
         {
             return settings.DeviceIdentity.DeviceFamily == _activeDevice.DeviceFamily && settings.DeviceIdentity.DeviceVariant == _activeDevice.DeviceVariant;
+        }
+
+        /// <summary>
+        /// A data parameter log carries no device identity, so there is nothing to compare.
+        /// </summary>
+        private bool ValidateSettings(DataParameterLogging settings)
+        {
+            return true;
         }
 
         /// <summary>
