@@ -54,6 +54,16 @@ namespace InterfaceAdapters.Converters
             return (ushort)Math.Round((maxRawValue / 100d) * percentage);
         }
 
+        private ulong CombineRegisters(ushort[] rawData)
+        {
+            ulong combined = 0;
+            foreach (ushort register in rawData)
+            {
+                combined = (combined << 16) | register;
+            }
+            return combined;
+        }
+
         private ushort RealToQ15(float value, float fsv)
         {
             return Convert.ToUInt16((float)(value * (short.MaxValue + 1)) / (float)fsv);
@@ -140,7 +150,7 @@ namespace InterfaceAdapters.Converters
                     {
                         charBuffer[i] = (char)tmpData[i];
                     }
-                    sNewValue = new string(charBuffer);
+                    sNewValue = string.Format("{0}", CombineRegisters(rawData));
                 }
                 catch (Exception e)
                 {
@@ -160,7 +170,7 @@ namespace InterfaceAdapters.Converters
 
         private double ConvertToScaledDecimalNumber(ushort[] rawData, float scaleFactor, uint decimalPlaces)
         {
-            double value = rawData[0];
+            double value = CombineRegisters(rawData);
             if (!(scaleFactor == 0 || scaleFactor == 1))
             {
                 value *= scaleFactor;
