@@ -122,7 +122,14 @@ namespace InterfaceAdapters
                                 Application.Current.Dispatcher.BeginInvoke(
                                    new Action(() =>
                                    {
-                                       PopulateContentDisplays(element, presenter);
+                                       try
+                                       {
+                                           PopulateContentDisplays(element, presenter);
+                                       }
+                                       catch
+                                       {
+                                           _logger.Error("Error initialising display parameters for active device.");
+                                       }
                                    }));
                             }
                         }
