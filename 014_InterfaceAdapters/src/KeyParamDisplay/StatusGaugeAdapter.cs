@@ -37,8 +37,8 @@ namespace InterfaceAdapters.KeyParamDisplay
 
         IStatusGaugeInteractor _statusGaugeInteractor;
         /// <summary>
-        /// One entry is appended per configured gauge on each device setup, and this class never
-        /// removes any. Lookups by title return the earliest entry with that title.
+        /// Replaced on each device setup, then one entry is appended per configured gauge. Lookups
+        /// by title return the earliest entry with that title.
         /// </summary>
         ICollection<StatusGaugeParamLimitValues> _statusGaugeParamCollection = new List<StatusGaugeParamLimitValues>();
 
@@ -134,6 +134,7 @@ namespace InterfaceAdapters.KeyParamDisplay
             {
                 if (deviceData != null)
                 {
+                    _statusGaugeParamCollection = new List<StatusGaugeParamLimitValues>();
                     foreach (Element userParams in GetStatusGaugeDisplayElements(deviceData))
                     {
                         //Name of the gauge
@@ -181,9 +182,9 @@ namespace InterfaceAdapters.KeyParamDisplay
                             }
                         }
 
-                        // The record added at the start of this iteration always matches this
-                        // title, but an earlier record with the same title from a previous setup
-                        // is returned first. The map goes from limit type to register name, and
+                        // The record added at the start of this iteration matches this title,
+                        // unless an earlier gauge in this setup has the same title. The map goes
+                        // from limit type to register name, and
                         // GaugeLimitValuesDataAvailable uses it to route the reply.
                         _statusGaugeParamCollection.Where(x => x.Title == userParams.Parameter).FirstOrDefault().LimitParamNames = limitParamValues;
                     }
