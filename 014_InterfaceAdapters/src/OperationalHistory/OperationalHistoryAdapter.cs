@@ -392,11 +392,11 @@ namespace InterfaceAdapters.OperationalHistory
         {
             try
             {
-                // The loop walks by index while removing the current element, so after each
-                // removal the next item shifts into slot i and is skipped until a later pass;
+                // The loop walks backwards by index while removing the current element, so no
+                // item still to be visited shifts out of reach;
                 // ProcessDataItemUpdate can also re-add an item whose reference is still missing,
                 // so the list may never drain in one call.
-                for (int i = 0; i < _deferredProcessingItems.Count; i++)
+                for (int i = _deferredProcessingItems.Count - 1; i >= 0; i--)
                 {
                     var item = _deferredProcessingItems[i];
                     ProcessDataItemUpdate(item.ItemName, item.Data);
