@@ -79,7 +79,7 @@ namespace InterfaceAdapters.ParameterDisplay
         public void ParameterViewDataAvailable(IPumpDataParameter rxData)
         {
             string[] finalValue = new string[] { string.Empty };
-            float valueCollected = 0;
+            double valueCollected = 0;
             // FirstOrDefault is dereferenced directly, so a reply from a register with no
             // configured profile throws here.
             if(_settingsConfig.DeviceParameterConfig.DeviceParameters.FirstOrDefault(x => x.Register == rxData.RawAddress).DecodeFormatter != null)
@@ -104,7 +104,7 @@ namespace InterfaceAdapters.ParameterDisplay
                     byte[] rawData = new byte[rxData.RawData.Length * 2]; 
                     Common.ByteArrayConverter.FromArrayU16(rxData.RawData, rawData, 0, true);
                     Array.Reverse(rawData);
-                    valueCollected = (float)BitConverter.ToUInt32(rawData, 0);
+                    valueCollected = (double)BitConverter.ToUInt32(rawData, 0);
                 }
                 finalValue[0] = string.Format("{0}", valueCollected);
             }
