@@ -41,8 +41,10 @@ namespace InterfaceAdapters.ParameterDisplay
             foreach (UserParameter op in paramCollection)
             {
                 // The profile is found by matching its formatted register against the "0x"
-                // address. If nothing matches, ps is null and reading ps.Length throws.
+                // address. If nothing matches, the parameter is skipped.
                 Profile.DeviceParameterProfile ps = _settingsConfigReader.DeviceParameterConfig.DeviceParameters.FirstOrDefault(x => string.Format("0x{0:X4}", x.Register) == op.Address);
+                if (ps == null)
+                    continue;
                 // Convert.ToUInt16 with base 16 accepts the "0x" prefix, so "0x0010" gives
                 // register 16.
                 ReadHoldingRegisters(Convert.ToUInt16(op.Address, 16), Convert.ToUInt16(ps.Length));
