@@ -29,12 +29,12 @@ namespace InterfaceAdapters.Presenters
         /// <summary>
         /// Each of these flags is tested on its own, so several can be true at once.
         /// </summary>
-        public bool Decelerating { get { return ((_rawStatusData & PresentationStatusRegister.Decelerating) != 0); } }
-        public bool Accelerating { get { return ((_rawStatusData & PresentationStatusRegister.Accelerating) != 0); } }
-        public bool Standby { get { return ((_rawStatusData & PresentationStatusRegister.Standby) != 0); } }
-        public bool Normal { get { return ((_rawStatusData & PresentationStatusRegister.Normal) != 0); } }
-        public bool AboveRampSpeed {get { return ((_rawStatusData & PresentationStatusRegister.AboveRampSpeed) != 0); }}
-        public bool AboveOverloadSpeed {get { return ((_rawStatusData & PresentationStatusRegister.AboveOverloadSpeed) != 0); }}
+        public bool Decelerating { get { return !Stopped && ((_rawStatusData & PresentationStatusRegister.Decelerating) != 0); } }
+        public bool Accelerating { get { return !Stopped && ((_rawStatusData & PresentationStatusRegister.Accelerating) != 0); } }
+        public bool Standby { get { return !Stopped && ((_rawStatusData & PresentationStatusRegister.Standby) != 0); } }
+        public bool Normal { get { return !Stopped && ((_rawStatusData & PresentationStatusRegister.Normal) != 0); } }
+        public bool AboveRampSpeed {get { return !Stopped && ((_rawStatusData & PresentationStatusRegister.AboveRampSpeed) != 0); }}
+        public bool AboveOverloadSpeed {get { return !Stopped && ((_rawStatusData & PresentationStatusRegister.AboveOverloadSpeed) != 0); }}
         /// <summary>
         /// Builds a comma-separated text of all flags that are set, with zero reading as Stopped.
         /// </summary>
