@@ -12,9 +12,9 @@ namespace InterfaceAdapters.Presenters
         {
             var buffer = new StringBuilder();
 
-            // Zero matches no flag in the loop, so it is mapped to the Stopped description
-            // instead.
-            if (currentEnum == 0)
+            // Zero matches no flag in the loop, and Stopped contains every flag, so both are
+            // mapped to the Stopped description instead.
+            if (currentEnum == 0 || currentEnum == PresentationStatusRegister.Stopped)
             {
                 buffer.Append(ToString(PresentationStatusRegister.Stopped));
                 // Removes the trailing ", " that ToString adds to every entry.
