@@ -22,9 +22,9 @@ namespace InterfaceAdapters.UserAccess
             // objects; re-enumerating the iterator would create fresh ones.
             var levels = CreateAccessLevels().ToList();
             
-            // Every level, read-only included, may write parameters; Customer and above may also
+            // Customer and above may write parameters and may also
             // clear the error memory.
-            AddPermissionFromLevel(levels, Readonly, Permissions.WriteParameters);
+            AddPermissionFromLevel(levels, Customer, Permissions.WriteParameters);
             AddPermissionFromLevel(levels, Customer, Permissions.ClearErrorMemory);
             return levels;
         }
