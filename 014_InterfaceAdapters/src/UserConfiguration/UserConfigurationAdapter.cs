@@ -285,13 +285,9 @@ namespace InterfaceAdapters.UserConfiguration
 
                     var ndx = (ushort)Math.Round(value);
 
-                    // Seeing an existing label means a rebuild has started, so the map is emptied
-                    // and refilled instead of throwing on a duplicate key.
-                    if (item.ValueDescriptionMap.ContainsKey(range))
-                    {
-                        item.ValueDescriptionMap.Clear();
-                    }
-                    item.ValueDescriptionMap.Add(range, ndx);
+                    // An existing label is overwritten on a rebuild instead of throwing on a
+                    // duplicate key.
+                    item.ValueDescriptionMap[range] = ndx;
                 }
             }
             catch (Exception e)
@@ -447,6 +443,8 @@ namespace InterfaceAdapters.UserConfiguration
         private void DeviceChangedHandler(DeviceData device)
         {
             _activeDevice = device;
+            _dataItemValuesCache.Clear();
+            _deferredProcessingItems.Clear();
             if (device != null)
             {
                 // Display items must exist before the read starts, because updates are only shown
