@@ -112,8 +112,13 @@ namespace InterfaceAdapters.UserConfiguration
                 var data = (param_meta_data != null && param_meta_data.Conversion == ConversionType.Power) ?
                 new ushort[] {_userConfigAccessor.ConvertWattsToRawRegisterData(param.dataToWrite[0])} : (ushort[])param.dataToWrite.Clone();
 
-                // Metadata is read without a null check here, so every written parameter needs
-                // metadata.
+                // The register address comes from the metadata, so a parameter without metadata is
+                // skipped and the remaining parameters are still written.
+                if (param_meta_data == null)
+                {
+                    _logger.Debug($"No parameter meta data for {param.paramName} in user config gateway write");
+                    continue;
+                }
                 _userConfigAccessor.WriteHoldingRegister(param_meta_data.Address, data, activeDevice);
                 _userConfigAccessor.WriteHoldingRegister(ConfigurationCommandRegister, new ushort[] { StoreParamChangesCommand }, activeDevice);
             }
