@@ -130,11 +130,12 @@ namespace ModbusFramework.DriverData
 		public IModbusMaster GetMaster(string channelName)
 		{
 			IModbusMaster result = null;
-			if (!string.IsNullOrEmpty(channelName) && DataDictionary.ContainsKey(channelName))
+			IDriverCommsData commsData;
+			if (!string.IsNullOrEmpty(channelName) && DataDictionary.TryGetValue(channelName, out commsData))
 			{
-				// The indexer throws KeyNotFoundException if another thread removes the channel
-				// between the contains check and this lookup.
-				result = DataDictionary[channelName].Master;
+				// The entry is read in one step, so a channel removed by another thread
+				// simply yields no master.
+				result = commsData.Master;
 			}
 			return result;
 		}
@@ -147,9 +148,10 @@ namespace ModbusFramework.DriverData
 		public ITransactionManager GetTransactionManager(string channelName)
 		{
 			ITransactionManager result = null;
-			if (!string.IsNullOrEmpty(channelName) && DataDictionary.ContainsKey(channelName))
+			IDriverCommsData commsData;
+			if (!string.IsNullOrEmpty(channelName) && DataDictionary.TryGetValue(channelName, out commsData))
 			{
-				result = DataDictionary[channelName].TransactionManager;
+				result = commsData.TransactionManager;
 			}
 			return result;
 		}
