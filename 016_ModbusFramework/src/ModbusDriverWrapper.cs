@@ -57,14 +57,14 @@ namespace ModbusFramework
         public void StartTopPrioritySession(IModbusResponseHandler responseHandler)
         {
             _modbusDriver.StartTopPrioritySession(_channelName, responseHandler);
+            _currentTransactionId = 0;
             _startedTopPrioritySession = true;
         }
 
         public void EndTopPrioritySession()
         {
             _modbusDriver.EndTopPrioritySession();
-            // The stored transaction ID is not cleared, so the next session keeps using the
-            // previous session's transaction.
+            // The stored transaction ID is not cleared here; the next session start resets it.
             _startedTopPrioritySession = false;
         }
 
