@@ -36,8 +36,7 @@ namespace ModbusFramework
         public event Action<uint, uint> ExceededDeviceErrorCount;
 
         /// <summary>
-        /// Entries are added per transaction and never removed, so this grows with every
-        /// transaction started.
+        /// Entries are added per transaction and removed when that transaction is ended.
         /// </summary>
         private IDictionary<ulong, DataHandlers> _dataHandlersDictionary = new ConcurrentDictionary<ulong, DataHandlers>();
 
@@ -106,6 +105,7 @@ namespace ModbusFramework
         public void EndTransaction(string channelName, ulong transactionId)
         {
             _commsDriver.EndTransaction(channelName, transactionId);
+            _dataHandlersDictionary.Remove(transactionId);
         }
 
         /// <summary>
@@ -308,11 +308,13 @@ namespace ModbusFramework
         {
             PumpDataParameter modbusDataParam = null;
 
-            // Replies for transactions without stored handlers are dropped quietly.
-            if (_dataHandlersDictionary.ContainsKey(eventArgs.TransactionId))
+            // Replies for transactions without stored handlers (unknown or already ended) are
+            // dropped quietly.
+            DataHandlers handlers;
+            if (_dataHandlersDictionary.TryGetValue(eventArgs.TransactionId, out handlers))
             {
                 modbusDataParam = new PumpDataParameter(eventArgs.DeviceId, string.Empty, eventArgs.RegisterAddress, eventArgs.RegisterValues);
-                _dataHandlersDictionary[eventArgs.TransactionId].dataAvailableHandler?.Invoke(modbusDataParam);
+                handlers.dataAvailableHandler?.Invoke(modbusDataParam);
             }
         }
 
@@ -323,9 +325,12 @@ namespace ModbusFramework
         /// <param name="eventArgs"> The arguments recieved - including any error messages</param>
         private void ErrorReply(object sender, ErrorReplyEventArgs eventArgs)
         {
-            // Unlike GotHoldingRegisters this indexes without a key check, so a reply for an
-            // unknown transaction throws KeyNotFoundException.
-            _dataHandlersDictionary[eventArgs.TransactionId].errorHandler?.Invoke();
+            // A reply for an unknown or already ended transaction has no error handler to call.
+            DataHandlers handlers;
+            if (_dataHandlersDictionary.TryGetValue(eventArgs.TransactionId, out handlers))
+            {
+                handlers.errorHandler?.Invoke();
+            }
 
             // The consumer list is iterated without the lock used for adding, so a registration
             // during this loop can throw.
@@ -342,8 +347,12 @@ namespace ModbusFramework
         /// <param name="eventArgs"> The arguments recieved - including any error messages</param>
         private void NoReply(object sender, NoReplyEventArgs eventArgs)
         {
-            // Same unchecked lookup as ErrorReply; an unknown transaction ID throws.
-            _dataHandlersDictionary[eventArgs.TransactionId].errorHandler?.Invoke();
+            // Same lookup as ErrorReply; an unknown or ended transaction has no handler to call.
+            DataHandlers handlers;
+            if (_dataHandlersDictionary.TryGetValue(eventArgs.TransactionId, out handlers))
+            {
+                handlers.errorHandler?.Invoke();
+            }
 
             foreach (IPumpDataConsumer consumer in _dataConsumers)
             {
