@@ -226,7 +226,8 @@ namespace ModbusFramework
                 {
                     if (_inTopPrioritySession)
                     {
-                        if (!_topPriorityModbusRequests.IsEmpty)
+                        var topPriorityRequests = _topPriorityModbusRequests;
+                        if (topPriorityRequests != null && !topPriorityRequests.IsEmpty)
                         {
                             ProcessNextTopPriorityRequest();
                         }
