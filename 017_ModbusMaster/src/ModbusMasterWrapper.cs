@@ -378,7 +378,11 @@ namespace ModbusMaster
                 };
 
                 // call modbus interface
-                var response = _master.ExecuteCustomMessage<ModbusCustomMessage>(request);
+                ModbusCustomMessage response;
+                lock (_lock)
+                {
+                    response = _master.ExecuteCustomMessage<ModbusCustomMessage>(request);
+                }
 
                 // The response frame is returned without its two checksum bytes.
                 return response.MessageFrame;
