@@ -216,13 +216,14 @@ namespace nST2
         }          
         
         /// <summary>
-        /// Builds up the type of the given instance
+        /// Builds up the given instance and returns its type
         /// </summary>
         /// <param name="instance"></param>
         /// <returns></returns>
         public Type BuildUp(object instance)
         {
-            return _container.BuildUp(instance.GetType());
+            _container.BuildUp(instance.GetType(), instance);
+            return instance.GetType();
         }
     }
 }
