@@ -69,13 +69,13 @@ namespace nST2.FrameworksAndDrivers
         }
 
         /// <summary>
-        /// Assigns the backing field directly, so no new transaction is started here; reads rely on
-        /// a transaction already opened through ActiveDevice.
+        /// Assigns through ActiveDevice, so a new transaction is started when the device differs
+        /// from the current one.
         /// </summary>
         public void ReadOperationalHistoryData(Action<IPumpDataParameter> dataAvailableHandler, DeviceData activeDevice)
         {
             // set the active device to selected device
-            _activeDevice = activeDevice;
+            ActiveDevice = activeDevice;
 
             // A null Sequence makes the comparison false, so nothing is read and the previous
             // handler stays in place.
