@@ -69,9 +69,9 @@ namespace nST2.FrameworksAndDrivers
                     if (operation.Length > 0)
                     {
                         // Substring(2) strips a two-character prefix and the rest is parsed as
-                        // decimal, so "0x12" gives 12, not 18. Values shorter than two characters
+                        // hexadecimal, so "0x12" gives 18. Values shorter than two characters
                         // throw.
-                        UInt16[] data_values = new UInt16[] { UInt16.Parse(operation.param1.Substring(2)), UInt16.Parse(operation.param2.Substring(2)) };
+                        UInt16[] data_values = new UInt16[] { UInt16.Parse(operation.param1.Substring(2), System.Globalization.NumberStyles.HexNumber), UInt16.Parse(operation.param2.Substring(2), System.Globalization.NumberStyles.HexNumber) };
                         WriteHoldingRegister(UInt16.Parse(operation.Register), data_values, deviceData);
                     }
                     break;
