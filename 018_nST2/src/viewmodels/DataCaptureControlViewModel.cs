@@ -331,6 +331,11 @@ namespace nST2.viewmodels
             {
                 StartDataCapture(false, isChartSelected);
             }
+            else
+            {
+                EnableControls = true;
+                EnableCheckboxes = true;
+            }
         }
 
         /// <summary>
