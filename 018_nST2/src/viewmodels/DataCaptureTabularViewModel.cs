@@ -529,6 +529,7 @@ namespace nST2.viewmodels
         {
             if (selectedParameters != null)
             {
+                ParamDisplay.Clear();
                 UpdateHeaders(selectedParameters);
             }
          }
