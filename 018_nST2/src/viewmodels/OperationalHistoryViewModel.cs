@@ -736,7 +736,7 @@ namespace nST2.viewmodels
 
         public void IdDataAvailable(int itemIndex, string itemName, string itemValue)
         {
-            lock (this)
+            lock (_lock)
             {
                 try
                 {
@@ -764,7 +764,7 @@ namespace nST2.viewmodels
 
         public void DriveIdDataAvailable(int itemIndex, string itemName, string itemValue)
         {
-            lock (this)
+            lock (_lock)
             {
                 try
                 {
@@ -793,7 +793,7 @@ namespace nST2.viewmodels
 
         public void PumpHistory1DataAvailable(int itemIndex, string itemName, string[] itemValue, string units)
         {
-            lock (this)
+            lock (_lock)
             {
                 try
                 {
@@ -818,7 +818,7 @@ namespace nST2.viewmodels
 
         public void PumpHistory2DataAvailable(int itemIndex, string itemName, string[] itemValue, string units)
         {
-            lock (this)
+            lock (_lock)
             {
 
                 try
@@ -845,7 +845,7 @@ namespace nST2.viewmodels
 
         public void PumpHistory3DataAvailable(int itemIndex, string itemName, string[] itemValue, string units)
         {
-            lock (this)
+            lock (_lock)
             {
                 try
                 {
@@ -871,7 +871,7 @@ namespace nST2.viewmodels
 
         public void DriveHistoryDataAvailable(int itemIndex, string itemName, string[] itemValue, string units)
         {
-            lock (this)
+            lock (_lock)
             {
                 try
                 {
@@ -1028,7 +1028,10 @@ namespace nST2.viewmodels
             if (_activeDevice != null)
             {
                 _operationControlsAccess = _featureAccess.GetFeatureAccessLevelForPumps(ResourceStrings.OpHistoryFeature, _accessControl.Current.Name, _activeDevice.DeviceFamily, _activeDevice.DeviceVariant);
-                EnableControls();
+                if (_operationControlsAccess != null)
+                {
+                    EnableControls();
+                }
             }
         }
 
@@ -1037,21 +1040,21 @@ namespace nST2.viewmodels
         /// </summary>
         public void AddIdDataParameterDisplayData(ParameterDisplayData displayData)
         {
-            lock (this)
+            lock (_lock)
             {
                 PumpIdParameterData.Add(displayData);
             }
         }
         public void AddDriveIdParameterDisplayData(ParameterDisplayData displayData)
         {
-            lock (this)
+            lock (_lock)
             {
                 DriveIdParameterData.Add(displayData);
             }
         }
         public void AddPumpHistory1ParamDisplayData(ParameterDisplayData displayData)
         {
-            lock (this)
+            lock (_lock)
             {
                 PumpHistoryParameterData1.Add(displayData);
             }
@@ -1059,7 +1062,7 @@ namespace nST2.viewmodels
 
         public void AddPumpHistory2ParamDisplayData(ParameterDisplayData displayData)
         {
-            lock (this)
+            lock (_lock)
             {
                 PumpHistoryParameterData2.Add(displayData);
             }
@@ -1067,7 +1070,7 @@ namespace nST2.viewmodels
 
         public void AddPumpHistory3ParamDisplayData(ParameterDisplayData displayData)
         {
-            lock (this)
+            lock (_lock)
             {
                 PumpHistoryParameterData3.Add(displayData);
             }
@@ -1075,7 +1078,7 @@ namespace nST2.viewmodels
 
         public void AddDriveHistoryParamDisplayData(ParameterDisplayData displayData)
         {
-            lock (this)
+            lock (_lock)
             {
                 DriveHistoryParameterData.Add(displayData);
             }
@@ -1131,12 +1134,15 @@ namespace nST2.viewmodels
 
         public void RemoveDisplayParameters()
         {
-            PumpIdParameterData.Clear();
-            DriveIdParameterData.Clear();
-            PumpHistoryParameterData1.Clear();
-            PumpHistoryParameterData2.Clear();
-            PumpHistoryParameterData3.Clear();
-            DriveHistoryParameterData.Clear();
+            lock (_lock)
+            {
+                PumpIdParameterData.Clear();
+                DriveIdParameterData.Clear();
+                PumpHistoryParameterData1.Clear();
+                PumpHistoryParameterData2.Clear();
+                PumpHistoryParameterData3.Clear();
+                DriveHistoryParameterData.Clear();
+            }
             DefaultsParamData.Clear();
         }
 
