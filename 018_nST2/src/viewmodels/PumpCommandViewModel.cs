@@ -113,6 +113,9 @@ namespace nST2.viewmodels
         {
             _activeDevice = deviceData;
             _hasAlarmOccurred = false;
+            _currentStatus = new PresentationPumpStatusData(PresentationStatusRegister.None);
+            IsPumpRunning = false;
+            StandbyEnabled = false;
             ResetPumpIndicators();
 
 
