@@ -61,6 +61,11 @@ namespace nST2.viewmodels
         public ICommand AddParameter { get; set; }
         public void Action(object parameter)
         {
+            if (SelectedParam == null)
+            {
+                return;
+            }
+
             // The grid item's Name holds the identifier, so the profile is matched on Identifier.
             DeviceParameterProfile device = SettingsConfig.DeviceParameterConfig.DeviceParameters.FirstOrDefault(x => x.Identifier == SelectedParam.Name);
             // A profile with a display name is added as a new item with the decimal register, e.g.
