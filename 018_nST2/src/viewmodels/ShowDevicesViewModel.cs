@@ -227,6 +227,7 @@ namespace nST2.viewmodels
             catch (Exception e)
             {
                 _logger.Debug("Problem occurred in device scan: " + e);
+                PerformingDeviceScan = false;
             }
             
 
@@ -264,7 +265,10 @@ namespace nST2.viewmodels
         }
         public void ClearDevices()
         {
-            AvailableDevices.Clear();
+            lock (_lock)
+            {
+                AvailableDevices.Clear();
+            }
         }
 
         public DeviceDisplayInfo SelectedDevice
@@ -426,11 +430,14 @@ namespace nST2.viewmodels
             }
 
             // Check if the device is already listed
-            foreach (DeviceDisplayInfo existingDevice in AvailableDevices)
+            lock (_lock)
             {
-                if (existingDevice.DeviceId == device.DeviceId)
+                foreach (DeviceDisplayInfo existingDevice in AvailableDevices)
                 {
-                    devicePresent = true;
+                    if (existingDevice.DeviceId == device.DeviceId)
+                    {
+                        devicePresent = true;
+                    }
                 }
             }
 
@@ -441,7 +448,10 @@ namespace nST2.viewmodels
         }
         public void AddDeviceinList(DeviceDisplayInfo device)
         {
-            AvailableDevices.Add(device);
+            lock (_lock)
+            {
+                AvailableDevices.Add(device);
+            }
             SelectEnabled = true;
             RefreshDisplay();
         }
