@@ -571,9 +571,9 @@ namespace nST2.viewmodels
 
         public void UserConfigDataAvailable(int itemIndex, string itemName, string itemValue, IEnumerable<string> valueRange)
         {
-            // Locks on the instance while the constructor's collection synchronization uses the
-            // static _lock, so the two do not exclude each other.
-            lock (this)
+            // Locks on the static _lock that the constructor registered for collection
+            // synchronization.
+            lock (_lock)
             {
                 try
                 {
@@ -654,7 +654,10 @@ namespace nST2.viewmodels
             if (_activeDevice != null)
             {
                 _enableOperationControls = _featureAccess.GetFeatureAccessLevelForPumps(ResourceStrings.UserConfigFeature, _accessControl.Current.Name, _activeDevice.DeviceFamily, _activeDevice.DeviceVariant);
-                EnableControls();
+                if (_enableOperationControls != null)
+                {
+                    EnableControls();
+                }
                 ReadConfigFromPump();
             }
         }
@@ -698,7 +701,7 @@ namespace nST2.viewmodels
 
         public void AddDataParameterDisplayData(ParameterDisplayData displayData)
         {
-            lock (this)
+            lock (_lock)
             {
                 ParameterData.Add(displayData);
             }
@@ -707,7 +710,10 @@ namespace nST2.viewmodels
         public void RemoveDisplayParameters()
         {
             // Clearing defaults too means SetDefaults asks the adapter again for the next pump.
-            ParameterData.Clear();
+            lock (_lock)
+            {
+                ParameterData.Clear();
+            }
             DefaultsParamData.Clear();
         }
 
