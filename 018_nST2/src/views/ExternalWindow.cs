@@ -5,12 +5,20 @@
     {
         public partial class ExternalWindow : Window
         {
+            private static event MouseButtonEventHandler GlobalMouseDown;
+
+            static ExternalWindow()
+            {
+                EventManager.RegisterClassHandler(typeof(MainView), Mouse.MouseDownEvent, new MouseButtonEventHandler((s, e) => GlobalMouseDown?.Invoke(s, e)));
+            }
+
             public ExternalWindow()
             {
                 InitializeComponent();
                 // The class handler covers every MainView instance, so a mouse-down anywhere in
                 // MainView closes this window.
-                EventManager.RegisterClassHandler(typeof(MainView), Mouse.MouseDownEvent, new MouseButtonEventHandler(OnGlobalMouseDown));
+                GlobalMouseDown += OnGlobalMouseDown;
+                Closed += (s, e) => GlobalMouseDown -= OnGlobalMouseDown;
                 
             }
 
