@@ -203,14 +203,15 @@ namespace ParamSetUpdater
         {
             if (registerAddress == SLAVE_COMMAND_REGISTER)
             {
-                // While bit 0x200 stays set the check repeats; both outcomes finish through
-                // UpdateComplete(false), so completion is reported either way.
+                // While bit 0x200 stays set the check repeats; if it is still set when retries run
+                // out the session ends and the error is reported.
                 if ((registerValue & LATCHED_FAULT_FLAG) == LATCHED_FAULT_FLAG)
                 {
                     if (--_retryCount <= 0)
                     {
                         _logger.Debug("Latched fault detected during parameter set upgrade");
-                        UpdateComplete(false);
+                        UpdateComplete(true);
+                        _updateProgressNotifier.NotifyUpdateError(ErrorReason.UpdateFinishingError);
                     }
                     else
                     {
