@@ -102,15 +102,14 @@ namespace PumpUpdateManagers
                 var task = new Task(() => FindCiFirmware(identity));
                 task.Start();
 
-                // _cliIdentity is only set for a non-empty Application. Otherwise the check below
-                // reads the identity kept from an earlier search, or a null field on the first
-                // one.
+                // _cliIdentity is only set for a non-empty Application. The check below reads the
+                // identity reported by this search.
                 _cliIdentity = identity;
             }
 
             // When Application equals Bootloader the interface board is running its bootloader,
             // and the pump controller behind it is not scanned.
-            if (_cliIdentity.Application != _cliIdentity.Bootloader)
+            if (identity.Application != identity.Bootloader)
             {
                 IPumpSoftwareScanner mcaNextScanner = new PumpUpdateScanner.NextSoftwareScanner();
                 // This scanner always searches address 1, not the address passed to Search.
@@ -227,15 +226,14 @@ namespace PumpUpdateManagers
                 ProposedClientInterfaceFirmwareCurrentName?.Invoke(fwString);
 
                 // The proposal counts as up to date only when its number equals the running
-                // application. These two calls have no null check, so they throw when nobody has
-                // subscribed.
+                // application.
                 if(Drawing.Equal(_upgradeFiles.CurrentReleaseCiFirmware.FirmwareNumber, identity.Application))
                 {
-                    IsProposedClientInterfaceFirmwareUpToDate(true);
+                    IsProposedClientInterfaceFirmwareUpToDate?.Invoke(true);
                 }
                 else
                 {
-                    IsProposedClientInterfaceFirmwareUpToDate(false);
+                    IsProposedClientInterfaceFirmwareUpToDate?.Invoke(false);
                 }
             }
             else
@@ -575,9 +573,14 @@ namespace PumpUpdateManagers
 
         private void SetCurrentUpgradeItems(IPumpIdentity identity, UpgradeFiles upgradefiles, bool forParamsOnly)
         {
-            // Sets the first proposed parameter set and firmware, or null when there is none.
+            // Sets the first proposed parameter set and firmware, or null when there is none. A
+            // firmware already proposed while the controller runs its bootloader is kept.
             _upgradeFiles.CurrentParameterSet = GetProposedParameterSets(identity, upgradefiles, forParamsOnly).FirstOrDefault();
-            _upgradeFiles.CurrentReleaseFirmware = GetProposedFirmware(identity, upgradefiles, forParamsOnly).FirstOrDefault();
+            var proposedFirmware = GetProposedFirmware(identity, upgradefiles, forParamsOnly).FirstOrDefault();
+            if(!_upgradeFiles.DspBootloader || _upgradeFiles.CurrentReleaseFirmware == null)
+            {
+                _upgradeFiles.CurrentReleaseFirmware = proposedFirmware;
+            }
         }
     }
 }
