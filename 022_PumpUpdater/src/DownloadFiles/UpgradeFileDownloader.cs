@@ -45,8 +45,8 @@ namespace PumpUpdater.DownloadFiles
 
         public void Setup(byte[] binFile, byte[] datFile = default)
         {
-            // A null argument leaves the earlier reader in place, so a dat file from a previous
-            // Setup can still be used.
+            // A null bin file leaves the earlier bin reader in place. A null dat file clears the
+            // dat reader, so a bin-only update has no dat file.
             if (binFile != null)
             {
                 _binFileReader = new BinaryReader(new MemoryStream(binFile));
@@ -54,6 +54,10 @@ namespace PumpUpdater.DownloadFiles
             if (datFile != null)
             {
                 _datFileReader = new BinaryReader(new MemoryStream(datFile));
+            }
+            else
+            {
+                _datFileReader = null;
             }
             RecordsProcessedCount = 0;
         }
