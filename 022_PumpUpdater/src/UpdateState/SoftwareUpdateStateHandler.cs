@@ -18,6 +18,12 @@ namespace PumpUpdater.UpdateState
         /// </summary>
         private bool _triedAlternativeAddress;
 
+        /// <summary>
+        /// Set once an error or completion has been reported for this update, so completion is
+        /// reported at most once and never after an error.
+        /// </summary>
+        private bool _updateResultReported;
+
         #endregion
 
         #region private constants
@@ -105,6 +111,7 @@ namespace PumpUpdater.UpdateState
             // handlers for this state decrement and test them.
             _retryCount = RETRY_ATTEMPTS;
             _triedAlternativeAddress = false;
+            _updateResultReported = false;
             _updateState.CurrentState = UpdateStateType.InitialiseUploadState;
 
             // The order matters: the service key unlocks service mode, Reset restarts the pump
@@ -191,6 +198,7 @@ namespace PumpUpdater.UpdateState
                     // try again until we've run out of attempts
                     if (--_retryCount <= 0)
                     {
+                        _updateResultReported = true;
                         CompleteFlashDownload();
                         _updateProgressNotifier.NotifyUpdateError(ErrorReason.Uploader_Internal);
                     }
@@ -216,12 +224,17 @@ namespace PumpUpdater.UpdateState
 
             if (registerAddress == _messageDispatcher.StatusRegister)
             {
-                // When the count reaches zero nothing more is sent, and the process stalls without
-                // reporting an error.
+                // When the count reaches zero the download is completed and an error is reported.
                 if (--_retryCount != 0)
                 {
                     // Just try again
                     ReadStatus();
+                }
+                else
+                {
+                    _updateResultReported = true;
+                    CompleteFlashDownload();
+                    _updateProgressNotifier.NotifyUpdateError(ErrorReason.Uploader_Internal);
                 }
             }
             else
@@ -259,6 +272,7 @@ namespace PumpUpdater.UpdateState
                         if (_triedAlternativeAddress)
                         {
                             _updateProgressNotifier.NotifyUpdateError(ErrorReason.Uploader_Internal);
+                            return;
                         }
                         // Tried default address
                         _triedAlternativeAddress = true;
@@ -337,6 +351,7 @@ namespace PumpUpdater.UpdateState
         {
             if (--_retryCount <= 0)
             {
+                _updateResultReported = true;
                 CompleteFlashDownload();
                 _updateProgressNotifier.NotifyUpdateError(ErrorReason.WriteFlashErase);
                 return;
@@ -350,6 +365,7 @@ namespace PumpUpdater.UpdateState
         {
             if (--_retryCount <= 0)
             {
+                _updateResultReported = true;
                 CompleteFlashDownload();
                 _updateProgressNotifier.NotifyUpdateError(ErrorReason.ModbusProtocol);
             }
@@ -383,6 +399,7 @@ namespace PumpUpdater.UpdateState
         {
             if (--_retryCount <= 0)
             {
+                _updateResultReported = true;
                 CompleteFlashDownload();
                 _updateProgressNotifier.NotifyUpdateError(ErrorReason.ModbusProtocol);
             }
@@ -413,6 +430,7 @@ namespace PumpUpdater.UpdateState
                 // Still up
                 if (--_retryCount <= 0)
                 {
+                    _updateResultReported = true;
                     _updateProgressNotifier.NotifyUpdateError(ErrorReason.Uploader_Internal);
                 }
                 else
@@ -422,7 +440,7 @@ namespace PumpUpdater.UpdateState
             }
             else
             {
-                _updateProgressNotifier.NotifyUpdateComplete();
+                NotifyUpdateCompleteOnce();
             }
         }
 
@@ -435,6 +453,8 @@ namespace PumpUpdater.UpdateState
             {
                 if (--_retryCount <= 0)
                 {
+                    _updateResultReported = true;
+                    _updateProgressNotifier.NotifyUpdateError(ErrorReason.Uploader_Internal);
                     Abort();
                 }
                 else
@@ -444,7 +464,7 @@ namespace PumpUpdater.UpdateState
             }
             else
             {
-                _updateProgressNotifier.NotifyUpdateComplete();
+                NotifyUpdateCompleteOnce();
                 Abort();
             }
         }
@@ -471,6 +491,7 @@ namespace PumpUpdater.UpdateState
         public void CompleteFlashDownload(ulong delay = 0)
         {
             _updateState.CurrentState = UpdateStateType.FlashCompleteState;
+            _retryCount = RETRY_ATTEMPTS;
             _messageDispatcher.SetCommsTimeout(THREE_SECONDS_IN_MS);
             _messageDispatcher.SetServiceCommand(ServiceCommandType.Go, delay);
             // Write 0x0000 to Reg 0x051
@@ -529,6 +550,16 @@ namespace PumpUpdater.UpdateState
             // Stop this update process immediately
             _updateState.CurrentState = UpdateStateType.Idle;
             _messageDispatcher.SetCommsTimeout(THREE_SECONDS_IN_MS);
+        }
+
+        private void NotifyUpdateCompleteOnce()
+        {
+            if (_updateResultReported)
+            {
+                return;
+            }
+            _updateResultReported = true;
+            _updateProgressNotifier.NotifyUpdateComplete();
         }
 
         #endregion
