@@ -130,6 +130,11 @@ namespace PumpUpdateScanner
 			} else
 			{
 				_id.InBootloader = true;
+				if (address == Registers[0x0060])
+				{
+					state = UpdateStateType.Idle;
+					OnPumpIdentified(_id);
+				}
 			}
 		}
 
@@ -145,6 +150,11 @@ namespace PumpUpdateScanner
 			else
 			{
 				_id.InBootloader = true;
+				if (address == Registers[0x0060])
+				{
+					state = UpdateStateType.Idle;
+					OnPumpIdentified(_id);
+				}
 			}
 		}
 
