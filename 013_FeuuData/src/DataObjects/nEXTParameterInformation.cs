@@ -216,9 +216,8 @@ namespace FeuuData.DataObjects
                 // instance.
                 if (_CompatiblePumpModelListXML != string.Empty)
                 {
-                    // A null value leaves the pump model list unchanged. The other three setters
-                    // have no such check and pass the value to StringReader.
-                    if (value != null)
+                    // A null or empty value leaves the pump model list unchanged.
+                    if (!string.IsNullOrEmpty(value))
                     {
                         XmlSerializer mySerializer = new XmlSerializer(typeof(List<CompatiblePumpModel>));
                         _CompatiblePumpModelList = (List<CompatiblePumpModel>)mySerializer.Deserialize(new StringReader(value));
@@ -235,7 +234,7 @@ namespace FeuuData.DataObjects
             }
             set
             {
-                if (_CompatibleProcessorBoardListXML != string.Empty)
+                if (!string.IsNullOrEmpty(value))
                 {
                     XmlSerializer mySerializer = new XmlSerializer(typeof(List<CompatibleProcessorBoard>));
                     _CompatibleProcessorBoardList = (List<CompatibleProcessorBoard>)mySerializer.Deserialize(new StringReader(value));
@@ -251,7 +250,7 @@ namespace FeuuData.DataObjects
             }
             set
             {
-                if (_CompatibleDriveFirmwareListXML != string.Empty)
+                if (!string.IsNullOrEmpty(value))
                 {
                     XmlSerializer mySerializer = new XmlSerializer(typeof(List<CompatibleDriveFirmware>));
                     _CompatibleDriveFirmwareList = (List<CompatibleDriveFirmware>)mySerializer.Deserialize(new StringReader(value));
@@ -267,7 +266,7 @@ namespace FeuuData.DataObjects
             }
             set
             {
-                if (_CompatibleDriveModuleListXML != string.Empty)
+                if (!string.IsNullOrEmpty(value))
                 {
                     XmlSerializer mySerializer = new XmlSerializer(typeof(List<CompatibleDriveModule>));
                     _CompatibleDriveModuleList = (List<CompatibleDriveModule>)mySerializer.Deserialize(new StringReader(value));
