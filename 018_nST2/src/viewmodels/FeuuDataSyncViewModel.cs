@@ -513,7 +513,7 @@ namespace nST2.viewmodels
         {
             // The operation list is re-read for the new user on every access level change.
             _enableOperationControls = _featureAccess.GetFeatureAccessLevel(ResourceStrings.DataSyncFeature, _accessControl.Current.Name);
-            var dataSyncStatus = _enableOperationControls.FirstOrDefault(x => x.Title.Equals(ResourceStrings.DataSyncEnable)).Value;
+            var dataSyncStatus = _enableOperationControls.FirstOrDefault(x => x.Title.Equals(ResourceStrings.DataSyncEnable))?.Value ?? false;
 
             // Without the DataSyncEnable permission the sync panel is hidden; only basic users are
             // also shown the access-denied status.

@@ -312,7 +312,7 @@ namespace nST2.viewmodels
 
             // Only the UpdateFirmwareEnable entry decides here. Other operations returned for the
             // feature are not consulted.
-            if (!_enableOperationControls.FirstOrDefault(x => x.Title.Equals(ResourceStrings.UpdateFirmwareEnable)).Value)
+            if (!(_enableOperationControls.FirstOrDefault(x => x.Title.Equals(ResourceStrings.UpdateFirmwareEnable))?.Value ?? false))
             {
                 PumpUpdatePanel = false;
                 IsCancelEnabled = false;

@@ -656,8 +656,8 @@ namespace nST2.viewmodels
             // operations depend on the current user level.
             this._enableOperationControls = this._featureAccess.
               GetFeatureAccessLevel(Resources.ResourceStrings.FlashUpgradeFeature, this._accessControl.Current.Name);
-            // If no entry has this title, FirstOrDefault returns null and reading Value throws.
-            var featureEnabled = this._enableOperationControls.FirstOrDefault(x => x.Title.Equals(Resources.ResourceStrings.UpdateFirmwareEnable)).Value;
+            // If no entry has this title, the feature stays disabled.
+            var featureEnabled = this._enableOperationControls.FirstOrDefault(x => x.Title.Equals(Resources.ResourceStrings.UpdateFirmwareEnable))?.Value ?? false;
             if (featureEnabled)
             {
                 this.SoftwareUpdatePanel = true;
