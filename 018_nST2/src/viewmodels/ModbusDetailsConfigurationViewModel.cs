@@ -228,7 +228,7 @@ namespace nST2.viewmodels
             }
             catch (Exception ex)
             {
-                 _logger?.Debug(ex.Message);
+                 _logger?.Error(ex.Message);
             }
         }
 
