@@ -102,6 +102,7 @@ namespace ConnectionManager
         {
             bool addDeviceSuccess = false;
             DeviceData connectedDeviceData = null;
+            CancellationTokenSource probeCancellationTokenSource = null;
 
             try
             {
@@ -113,7 +114,8 @@ namespace ConnectionManager
                 }
                 else
                 {
-                    cancellationTokenSource = new CancellationTokenSource();
+                    probeCancellationTokenSource = new CancellationTokenSource();
+                    cancellationTokenSource = probeCancellationTokenSource;
 
                     await Task.Run(() =>
                     {
@@ -123,7 +125,7 @@ namespace ConnectionManager
                         // not interrupt a running CanConnect.
                         connectedDeviceData = pumpGateway.CanConnect(deviceData, MinSearchDeviceAddress, MaxSearchDeviceAddress, DefaultConnectionSpeed);
 
-                    }, cancellationTokenSource.Token);
+                    }, probeCancellationTokenSource.Token);
 
                     if (connectedDeviceData != null)
                     {
@@ -136,8 +138,8 @@ namespace ConnectionManager
             finally
             {
                 // Cleared so that Dispose does not cancel a source that has already been disposed.
-                cancellationTokenSource?.Dispose();
-                cancellationTokenSource = null;
+                Interlocked.CompareExchange(ref cancellationTokenSource, null, probeCancellationTokenSource);
+                probeCancellationTokenSource?.Dispose();
             }
 
             return addDeviceSuccess;
