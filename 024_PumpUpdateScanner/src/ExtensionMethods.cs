@@ -117,7 +117,7 @@ namespace PumpUpdateScanner
 				return null;
 
 			// Takes the first two bytes as big-endian, so {0x12, 0x34} gives 0x1234.
-			return BitConverter.ToUInt16(value.Reverse(), 0);
+			return BitConverter.ToUInt16(value.SubArray(0, 2).Reverse(), 0);
 		}
 
 		/// <summary>

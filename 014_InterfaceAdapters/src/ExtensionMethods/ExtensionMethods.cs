@@ -172,9 +172,8 @@ namespace InterfaceAdapters.ExtensionMethods
             {
                 return null;
             }
-            // The whole array is reversed, so with more than two bytes only the last two are read.
-            // Example: {0x12, 0x34} gives 0x1234.
-            return BitConverter.ToUInt16(Reverse(value), 0);
+            // Only the first two bytes are read. Example: {0x12, 0x34} gives 0x1234.
+            return BitConverter.ToUInt16(Reverse(SubArray(value, 0, 2)), 0);
         }
 
         /// <summary>
