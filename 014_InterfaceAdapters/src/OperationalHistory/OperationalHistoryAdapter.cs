@@ -189,8 +189,9 @@ namespace InterfaceAdapters.OperationalHistory
 
                 _deviceParameterProfiles = _appConfig.DeviceParameterConfig.DeviceParameters;
 
-                // Deferred items from the previous device are dropped before the display is
-                // rebuilt and a new read starts.
+                // Cached values and deferred items from the previous device are dropped before the
+                // display is rebuilt and a new read starts.
+                _dataItemValuesCache.Clear();
                 _deferredProcessingItems.Clear();
                 InitDisplayItems();
                 // The file handler is recreated per device, so loading history fails before the
