@@ -19,7 +19,7 @@ namespace CoreComponents.DomainEntities
 
         public bool Accelerating
         {
-            get { return (_rawStatusData & DriveStatus.Accelerating) != DriveStatus.None; }
+            get { return _rawStatusData != DriveStatus.Stopped && (_rawStatusData & DriveStatus.Accelerating) != DriveStatus.None; }
         }
 
         public bool Standby
