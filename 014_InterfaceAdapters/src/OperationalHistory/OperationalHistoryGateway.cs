@@ -527,6 +527,10 @@ namespace InterfaceAdapters.OperationalHistory
             foreach (var parameter in data)
             {
                 ParameterMetaData parameterMetaData = _settingsConfigReader.GetParameterMetaData(parameter.paramName);
+                if (parameterMetaData == null)
+                {
+                    continue;
+                }
                 // Each value is written to the address given in the parameter metadata, in the
                 // order the caller supplies.
                 _driverAccessor.WriteData(parameterMetaData.Address, parameter.dataToWrite, activeDevice);
