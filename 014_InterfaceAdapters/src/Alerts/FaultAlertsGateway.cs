@@ -58,8 +58,8 @@ namespace InterfaceAdapters.Alerts
 
         /// <summary>
         /// Reloads the specification on every read, so configuration changes take effect on the
-        /// next poll. A fresh transaction is started each time. If a read is still in progress, its
-        /// current stage is kept and not restarted.
+        /// next poll. A fresh transaction is started each time. Each read starts again at the basic
+        /// stage.
         /// </summary>
         public void ReadData(Action<AlertsData> dataAvailableHandler)
         {
@@ -68,10 +68,7 @@ namespace InterfaceAdapters.Alerts
                 if(_activeDevice != null)
                 {
                     Init();
-                    if(_currentProcessingStage == ProcessingStage.IDLE)
-                    {
-                        _currentProcessingStage = ProcessingStage.BASIC_ALERT_DATA;
-                    }
+                    _currentProcessingStage = ProcessingStage.BASIC_ALERT_DATA;
 
                     _dataAvailableHandler = dataAvailableHandler;
 
