@@ -44,6 +44,26 @@ namespace Tests.Database
         }
 
         [DatabaseFact]
+        public async Task AFileTheServerListsButCannotSend_EndsInOnErrorForTheFileDataStage()
+        {
+            var database = new FeuuDatabase();
+            using var server = new SyncServer();
+            // B39649500D.hdr's record stays in the list but is no longer found under its ID.
+            var files = Path.Combine(server.DataFolder, "FileData");
+            File.Move(Path.Combine(files, "8c8b156b-2c4f-437d-b463-21503addc7a9.xml"), Path.Combine(files, "moved.xml"));
+            var completed = new ConcurrentQueue<SyncStage>();
+            var errors = new ConcurrentQueue<SyncStage>();
+            var controller = Controller(database);
+            controller.OnCompleted += completed.Enqueue;
+            controller.OnError += errors.Enqueue;
+
+            await controller.DoSync();
+
+            Assert.Equal(new[] { SyncStage.FileData }, errors);
+            Assert.DoesNotContain(SyncStage.FileData, completed);
+        }
+
+        [DatabaseFact]
         public async Task AServerThatDoesNotAnswer_EndsInOnErrorForTheFirstStage()
         {
             var database = new FeuuDatabase();
