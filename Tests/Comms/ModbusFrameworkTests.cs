@@ -62,6 +62,31 @@ namespace Tests.Comms
         }
 
         [Fact]
+        public void NoRepliesForTransactionsEndedWhileTheirReadWasWaiting_StillRaiseExceededDeviceErrorCount()
+        {
+            using var line = new PumpLine(withPump: false);
+            var controller = ModbusStack.CreateController();
+            Assert.True(controller.Connect(line.Port, 19200, 8, LinkParity.None, LinkStopBits.One, PumpAddress));
+            controller.SetReadTimeoutMs(line.Port, 300);
+            controller.SetRetryAttempts(line.Port, 0);
+            var exceeded = new BlockingCollection<(uint, uint)>();
+            controller.ExceededDeviceErrorCount += (device, address) => exceeded.Add((device, address));
+
+            // The third no-reply in a row reaches the limit; each read times out after the end.
+            for (int i = 0; i < 3; i++)
+            {
+                var transaction = controller.StartTransaction(DeviceId, line.Port, TransactionPriority.Normal, data => { }, () => { });
+                controller.ReadData(PumpAddress, line.Port, transaction.TransactionId, 0, 1);
+                Thread.Sleep(150);
+                controller.EndTransaction(line.Port, transaction.TransactionId);
+                Thread.Sleep(500);
+            }
+            Assert.True(exceeded.TryTake(out var alert, Wait));
+            Assert.Equal((DeviceId, (uint)PumpAddress), alert);
+            controller.Close();
+        }
+
+        [Fact]
         public void OnlyConsecutiveNoRepliesCount_AReplyOrASlaveExceptionDoesNot()
         {
             using var line = new PumpLine();

@@ -57,6 +57,10 @@ namespace Tests.Connection
             Assert.Null(_broker.ActiveDevice);
             Assert.True(told.TryTake(out notified, 5000));
             Assert.Equal(0u, notified.DeviceId);
+
+            Assert.NotNull(await _broker.ActivateDevice(pump.DeviceId));
+            Assert.Null(await _broker.ActivateDevice(pump.DeviceId + 100));
+            Assert.Null(_broker.ActiveDevice);
         }
 
         [Fact]

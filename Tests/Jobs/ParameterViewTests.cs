@@ -52,6 +52,21 @@ namespace Tests.Jobs
         }
 
         [Fact]
+        public void AnAddressWithoutAProfileIsSkipped_AndTheParametersAfterItAreStillRead()
+        {
+            using var pump = new MonitoredPump();
+            pump.Pump.Activate();
+            var (adapter, grid) = Join(pump);
+            grid.ParameterSet.Add(new DisplayParameter { Name = "No Such Parameter", Address = "0x0011" });
+            grid.ParameterSet.Add(new DisplayParameter { Name = "Motor Frequency", Address = "0x0071" });
+
+            adapter.ReadParamValue(grid.ParameterSet);
+
+            Assert.True(Until.True(() => grid.ParameterSet[1].Value == "30720"));
+            Assert.Null(grid.ParameterSet[0].Value);
+        }
+
+        [Fact]
         public void WithoutAnActiveDevice_NothingIsRead()
         {
             using var pump = new MonitoredPump();
