@@ -53,6 +53,18 @@ namespace Tests.Update
         }
 
         [DatabaseFact]
+        public void APumpWhoseLatchedFaultStaysSetAfterAParameterSet_EndsTheUpdateInAnError()
+        {
+            // Bit 0x200 of register 99, also after the general reset.
+            using var bench = new UpdateBench(UpdateBench.PumpData(("[24, 128, 16, 0, 4,", "[24, 128, 16, 512, 4,")));
+
+            bench.Gateway.UpdateParameterSet(bench.ParameterSet("D39649300 B").ID);
+
+            Assert.True(bench.Saw("error", 30000), string.Join(", ", bench.Events));
+            Assert.DoesNotContain("complete", bench.Events);
+        }
+
+        [DatabaseFact]
         public void APumpThatStopsAnsweringWhileAParameterSetIsWritten_EndsTheUpdateInAnError()
         {
             using var bench = new UpdateBench();

@@ -28,8 +28,8 @@ namespace Tests.Update
         [InlineData("on a control board that no stored firmware lists",
             new[] { "no compatible firmware", "no proposed firmware" }, new[] { "firmware up to date True" })]
         [InlineData("left in its bootloader by an interrupted flash",
-            new[] { "pump runs its bootloader", "proposed firmware B39649500 D" }, new[] { "firmware up to date True" })]
-        public void WhatTheSearchReports_FollowsThePumpsIdentity(string pump, string[] reported, string[] notReported)
+            new[] { "pump runs its bootloader", "proposed firmware B39649500 D" }, new[] { "firmware up to date True" }, "B39649500 D")]
+        public void WhatTheSearchReports_FollowsThePumpsIdentity(string pump, string[] reported, string[] notReported, string firmwareLeft = null)
         {
             using var bench = new UpdateBench(UpdateBench.PumpData(PumpData[pump]));
 
@@ -38,6 +38,8 @@ namespace Tests.Update
             var events = string.Join(", ", bench.Events);
             Assert.All(reported, line => Assert.True(bench.Events.Contains(line), $"{pump}: {events}"));
             Assert.All(notReported, line => Assert.False(bench.Events.Contains(line), $"{pump}: {events}"));
+            // The firmware the search leaves for the update is the one it proposed.
+            if (firmwareLeft != null) Assert.Equal(firmwareLeft, bench.UpgradeFiles.CurrentReleaseFirmware?.FirmwareNumber);
         }
 
         [DatabaseFact]
@@ -92,6 +94,10 @@ namespace Tests.Update
             Assert.True(Jobs.Until.True(() => bench.FileRecordsWritten().Length == 9), string.Join(", ", bench.FileRecordsWritten()));
             Assert.Equal(new[] { "1/0", "1/1", "1/2", "1/3", "1/4", "1/5", "2/0", "2/1", "2/2" }, bench.FileRecordsWritten());
             Assert.Equal((6L, 3L), (downloader.BinFileRecordCount, downloader.DatFileRecordCount));
+
+            // Set up again for a bin file alone, it has no dat file left from before.
+            downloader.Setup(new byte[300], null);
+            Assert.Equal((false, 1), (downloader.IsDatFileAvailable, downloader.DownloadFilesCount));
         }
     }
 }
