@@ -4,7 +4,7 @@ using SystemLogger;
 namespace Tests
 {
     /// <summary>
-    /// The program's configuration as its container builds it, from the data shipped with 002.
+    /// The program's configuration as its container builds it, from the data shipped with ConfigurationSettings.
     /// </summary>
     public static class Configuration
     {

@@ -1,5 +1,5 @@
 // Stand-in for MaterialDesignThemes.Wpf.PackIconKind (MaterialDesignThemes is not served on the
-// package registry): only the icon names that 014 and 018 use (018 names ChartLine and Table in its resources).
+// package registry): only the icon names that InterfaceAdapters and the program use (the program names ChartLine and Table in its resources).
 namespace MaterialDesignThemes.Wpf
 {
     public enum PackIconKind

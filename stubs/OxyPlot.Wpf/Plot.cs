@@ -1,5 +1,5 @@
 // Stand-in for OxyPlot.Wpf.Plot (OxyPlot.Wpf is not served on the package registry): a plain WPF
-// control holding the series and axes declared in XAML and the members 018 calls. It draws nothing.
+// control holding the series and axes declared in XAML and the members the program calls. It draws nothing.
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,5 +1,5 @@
 // Stand-in for Unity.RegistrationByConvention.AllClasses (Unity.RegistrationByConvention is not
-// served on the package registry): only FromLoadedAssemblies, which 018's DependencyInjector calls.
+// served on the package registry): only FromLoadedAssemblies, which the program's DependencyInjector calls.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,5 @@
 // Stand-in for Unity.RegistrationByConvention's RegisterTypes extension (Unity.RegistrationByConvention
-// is not served on the package registry): the one overload 018's DependencyInjector calls.
+// is not served on the package registry): the one overload the program's DependencyInjector calls.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,5 @@
 // Stand-in for Unity.RegistrationByConvention.WithLifetime (Unity.RegistrationByConvention is not
-// served on the package registry): only ContainerControlled, which 018's DependencyInjector calls.
+// served on the package registry): only ContainerControlled, which the program's DependencyInjector calls.
 using System;
 using Unity.Lifetime;
 

@@ -1,5 +1,5 @@
 // Stand-in for Unity.RegistrationByConvention.WithMappings (Unity.RegistrationByConvention is not
-// served on the package registry): only FromMatchingInterface, which 018's DependencyInjector calls.
+// served on the package registry): only FromMatchingInterface, which the program's DependencyInjector calls.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,5 @@
 // Stand-in for Unity.RegistrationByConvention.WithName (Unity.RegistrationByConvention is not
-// served on the package registry): only Default, which 018's DependencyInjector calls.
+// served on the package registry): only Default, which the program's DependencyInjector calls.
 using System;
 
 namespace Unity.RegistrationByConvention
