@@ -50,8 +50,8 @@ namespace ModbusFramework
 		/// Set the number of retry attempts
 		/// </summary>
 		/// <param name="channelName"></param>
-		/// <param name="timeoutMs"></param>
-		void SetRetryAttempts(string channelName, int timeoutMs);
+		/// <param name="retries"></param>
+		void SetRetryAttempts(string channelName, int retries);
 
 		/// <summary>
 		/// Start the task in executing modbus requests queued up for scheduling

@@ -241,10 +241,10 @@ namespace ModbusFramework
         /// Update the amount of retries for a timeout for the channel.
         /// </summary>
         /// <param name="channelName">the port name</param>
-        /// <param name="timeoutMs">the amount of retries</param>
-        public void SetRetryAttempts(string channelName, int timeoutMs)
+        /// <param name="retries">the amount of retries</param>
+        public void SetRetryAttempts(string channelName, int retries)
         {
-            _requestProcessor.SetRetryAttempts(channelName, timeoutMs);
+            _requestProcessor.SetRetryAttempts(channelName, retries);
         }
 
         #region privates

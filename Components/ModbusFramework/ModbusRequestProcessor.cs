@@ -107,14 +107,10 @@ namespace ModbusFramework
             master?.SetReadTimeoutMs(timeoutMs);
         }
 
-        /// <summary>
-        /// The value is passed through as a retry count even though the parameter is named
-        /// timeoutMs.
-        /// </summary>
-        public void SetRetryAttempts(string channelName, int timeoutMs)
+        public void SetRetryAttempts(string channelName, int retries)
         {
             var master = GetMaster(channelName);
-            master?.SetRetryAttempts(timeoutMs);
+            master?.SetRetryAttempts(retries);
         }
 
         public bool Initialised

@@ -443,7 +443,7 @@ namespace PumpUpdateManagers
         {
             try
             {
-                string twoDdry360Number = Drawing.Number(identity.Application);
+                string applicationNumber = Drawing.Number(identity.Application);
                 string bootLoader = Drawing.Number(identity.Bootloader);
                 string processorBoard = Drawing.Number(identity.ControlPca);
                 string driveModule = Drawing.Number(identity.Module);
@@ -459,7 +459,7 @@ namespace PumpUpdateManagers
                     Description = identity.Application,
                     Name = identity.Application,
                     ID = Guid.Empty,
-                    CompatibleDriveFirmwareList = new List<CompatibleDriveFirmware>() { new CompatibleDriveFirmware() { Address = string.Empty, CompatibleDriveFirmwareList = new List<string>() { twoDdry360Number }, CompatibleDriveFirmwareNumbers = twoDdry360Number } },
+                    CompatibleDriveFirmwareList = new List<CompatibleDriveFirmware>() { new CompatibleDriveFirmware() { Address = string.Empty, CompatibleDriveFirmwareList = new List<string>() { applicationNumber }, CompatibleDriveFirmwareNumbers = applicationNumber } },
                     CompatibleBootLoaderList = new List<CompatibleBootLoader>() { new CompatibleBootLoader(string.Empty, bootLoader) },
                     CompatibleProcessorBoardList = new List<CompatibleProcessorBoard>() { new CompatibleProcessorBoard(string.Empty, processorBoard) },
                     CompatibleDriveModuleList = new List<CompatibleDriveModule>() { new CompatibleDriveModule(string.Empty, driveModule) }

@@ -7,6 +7,6 @@ namespace PumpUpdater2
     /// </summary>
     public interface ISleep
     {
-        Task ForMs(int v);
+        Task ForMs(int ms);
     }
 }

@@ -250,12 +250,12 @@ namespace nST2.viewmodels
 
         public void Login()
         {
-            IUserAccessDialogView ppaw = DependencyInjector.Instance.Resolve<IUserAccessDialogView>();
+            IUserAccessDialogView loginView = DependencyInjector.Instance.Resolve<IUserAccessDialogView>();
 
             //Launch the external window
             extWindow = new ExternalWindow
             {
-                Content = ppaw,
+                Content = loginView,
                 Title = ResourceStrings.UserLoginTitle
             };
             // This blocks until the login dialog closes. The user name updates through

@@ -29,8 +29,8 @@ namespace InterfaceAdapters.ParameterDisplay
         /// <summary>
         /// Reads the data values
         /// </summary>
-        /// <param name="paramValue"></param>
-        void ReadParamValue(ObservableCollection<DisplayParameter> paramValue);
+        /// <param name="paramCollection"></param>
+        void ReadParamValue(ObservableCollection<DisplayParameter> paramCollection);
 
         /// <summary>
         /// Initialise the unit of measure grid.

@@ -106,8 +106,8 @@ namespace InterfaceAdapters.UserConfiguration
                 // The received parameter names a reference; both the display title and the
                 // conversion use that referenced parameter, not the received one.
                 string reference = _appConfig.UserParameters.GetDataParameter(rxData.Name).reference;
-                var _referenceParam = _appConfig.UserParameters.GetDataParameter(reference);
-                string default_param_name = GetDisplayNameForReferencedParameter(_referenceParam);
+                var referenceParam = _appConfig.UserParameters.GetDataParameter(reference);
+                string default_param_name = GetDisplayNameForReferencedParameter(referenceParam);
                 string default_value = _converter.ConvertDataToDisplayFormat(reference, rxData.RawData);
 
                 foreach (var presenter in _presenters)
