@@ -44,14 +44,14 @@ namespace DeviceDataModel
             // types.
             _fsv.Add(ScaleType.None, Double.MaxValue);
             _fsv.Add(ScaleType.Percent, 100.0);
-            _fsv.Add(ScaleType.F_Fsv, fsvGroupData[(int)(DriveRegs.FrequencyFsv - baseFsvAddress)]);
-            _fsv.Add(ScaleType.V_Fsv, fsvGroupData[(int)(DriveRegs.VoltageFsv - baseFsvAddress)]);
-            _fsv.Add(ScaleType.I_Fsv, fsvGroupData[(int)(DriveRegs.CurrentFsv - baseFsvAddress)]);
-            _fsv.Add(ScaleType.T_Fsv, fsvGroupData[(int)(DriveRegs.TemperatureFsv - baseFsvAddress)]);
-            _fsv.Add(ScaleType.A_Fsv, fsvGroupData[(int)(DriveRegs.AnalogueFsv - baseFsvAddress)]);
+            _fsv.Add(ScaleType.F_Fsv, fsvGroupData[(DriveRegs.FrequencyFsv - baseFsvAddress)]);
+            _fsv.Add(ScaleType.V_Fsv, fsvGroupData[(DriveRegs.VoltageFsv - baseFsvAddress)]);
+            _fsv.Add(ScaleType.I_Fsv, fsvGroupData[(DriveRegs.CurrentFsv - baseFsvAddress)]);
+            _fsv.Add(ScaleType.T_Fsv, fsvGroupData[(DriveRegs.TemperatureFsv - baseFsvAddress)]);
+            _fsv.Add(ScaleType.A_Fsv, fsvGroupData[(DriveRegs.AnalogueFsv - baseFsvAddress)]);
             // Power full scale is voltage times current full scale; for example 100 and 20 give
             // 2000. Both ushort values become an int product, so it cannot overflow.
-            _fsv.Add(ScaleType.P_Fsv, fsvGroupData[(int)(DriveRegs.VoltageFsv - baseFsvAddress)] * fsvGroupData[(int)(DriveRegs.CurrentFsv - baseFsvAddress)]);
+            _fsv.Add(ScaleType.P_Fsv, fsvGroupData[(DriveRegs.VoltageFsv - baseFsvAddress)] * fsvGroupData[(DriveRegs.CurrentFsv - baseFsvAddress)]);
             _fsv.Add(ScaleType.Angle_Fsv, 180.0);
         }
 

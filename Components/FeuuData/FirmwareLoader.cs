@@ -110,9 +110,8 @@ namespace FeuuData
 
             using (BinaryReader br = new BinaryReader(File.Open(path, FileMode.Open, FileAccess.Read)))
             {
-                string cs = checksum;
                 // Parses the checksum as decimal text; the decimal text stored is the parsed value.
-                string crc = uint.Parse(cs,
+                string crc = uint.Parse(checksum,
                     System.Globalization.NumberStyles.None).ToString();
                 byte[] data = br.ReadBytes((int)(br.BaseStream.Length)); //binary file is small enough
 

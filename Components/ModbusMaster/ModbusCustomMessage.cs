@@ -135,8 +135,8 @@ namespace ModbusMaster
             // gives an 11-byte PDU.
             _protocolDataUnit = new byte[messageFrame.Length - 1];
 
-            Array.Copy(messageFrame, _messageFrame, (int)messageFrame.Length);
-            Array.Copy(messageFrame, 1, _protocolDataUnit, 0, (int)(messageFrame.Length - 1));
+            Array.Copy(messageFrame, _messageFrame, messageFrame.Length);
+            Array.Copy(messageFrame, 1, _protocolDataUnit, 0, messageFrame.Length - 1);
 
             // Overwrites the shared static remaining count with this frame's length, so the next
             // GetBytesRemaining on any instance uses this value.

@@ -316,7 +316,7 @@ namespace ModbusMaster
                 {
                     try
                     {
-                        data = _master.ReadHoldingRegisters(slaveAddress, startAddress, (ushort)length);
+                        data = _master.ReadHoldingRegisters(slaveAddress, startAddress, length);
                     }
                     catch (SlaveException modbusX)
                     {

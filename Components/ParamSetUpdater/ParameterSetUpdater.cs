@@ -259,7 +259,7 @@ namespace ParamSetUpdater
             // Sends the command at _commandCounter; past the end nothing is sent.
             if (_commandCounter < commands.Count)
             {
-                var message = (ParameterSetParser.Registers)commands[(int)_commandCounter];
+                var message = (ParameterSetParser.Registers)commands[_commandCounter];
                 _driver.WriteRegisters(Address, message.Address, message.Value);
             }
 

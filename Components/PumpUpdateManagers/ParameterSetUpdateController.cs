@@ -94,13 +94,12 @@ namespace PumpUpdateManagers
 
             foreach (var par in parameterSets)
             {
-                var set1 = par;
-                var set = parameterSets.Where(o => o.PartNumber == set1.PartNumber && string.Compare(o.Issue, set1.Issue, StringComparison.InvariantCultureIgnoreCase) > 0).ToList();
+                var set = parameterSets.Where(o => o.PartNumber == par.PartNumber && string.Compare(o.Issue, par.Issue, StringComparison.InvariantCultureIgnoreCase) > 0).ToList();
                 if (!set.Any())
                 {
-                    if (result.All(o => o.PartNumber != set1.PartNumber))
+                    if (result.All(o => o.PartNumber != par.PartNumber))
                     {
-                        result.Add(set1);
+                        result.Add(par);
                     }
                 }
                 else if (set.Count() == 1)

@@ -117,14 +117,14 @@ namespace PumpUpdater
 
         private void GotInputRegister(object sender, ReadWriteEventArgs e)
         {
-            _updateStateManager.ProcessResponseData(e.RegisterAddress, (ushort)(e.RegisterValue));
+            _updateStateManager.ProcessResponseData(e.RegisterAddress, e.RegisterValue);
         }
 
         private void GotInputRegisters(object sender, ReadWriteMultiEventArgs e)
         {
             // Only the first returned value is forwarded; for multi-register reads the rest are
             // dropped.
-            _updateStateManager.ProcessResponseData(e.RegisterAddress, (ushort)(e.RegisterValues[0]));
+            _updateStateManager.ProcessResponseData(e.RegisterAddress, e.RegisterValues[0]);
         }
 
         private void GotFileRecords(object sender, FileRecordEventArgs e)

@@ -31,14 +31,14 @@ namespace SolmeTor
             // fsv[0] is used represent invlaid
             _fsv.Add(ScaleType.UnScaled, double.MaxValue);
             _fsv.Add(ScaleType.Percent, 100.0);
-            _fsv.Add(ScaleType.Frequency, fsvGroupData[(int)DriveRegs.FrequencyFsv - fsvGroupAddress]);
-            _fsv.Add(ScaleType.Voltage, fsvGroupData[(int)DriveRegs.VoltageFsv - fsvGroupAddress]);
-            _fsv.Add(ScaleType.Current, fsvGroupData[(int)DriveRegs.CurrentFsv - fsvGroupAddress]);
-            _fsv.Add(ScaleType.Temperature, fsvGroupData[(int)DriveRegs.TemperatureFsv - fsvGroupAddress]);
-            _fsv.Add(ScaleType.Analogue, fsvGroupData[(int)DriveRegs.AnalogueFsv - fsvGroupAddress]);
+            _fsv.Add(ScaleType.Frequency, fsvGroupData[DriveRegs.FrequencyFsv - fsvGroupAddress]);
+            _fsv.Add(ScaleType.Voltage, fsvGroupData[DriveRegs.VoltageFsv - fsvGroupAddress]);
+            _fsv.Add(ScaleType.Current, fsvGroupData[DriveRegs.CurrentFsv - fsvGroupAddress]);
+            _fsv.Add(ScaleType.Temperature, fsvGroupData[DriveRegs.TemperatureFsv - fsvGroupAddress]);
+            _fsv.Add(ScaleType.Analogue, fsvGroupData[DriveRegs.AnalogueFsv - fsvGroupAddress]);
             // The product of two ushorts is computed in int arithmetic. For example, 400 times 20
             // gives 8000.
-            _fsv.Add(ScaleType.Power, fsvGroupData[(int)DriveRegs.VoltageFsv - fsvGroupAddress] * fsvGroupData[(int)DriveRegs.CurrentFsv - fsvGroupAddress]);  // power in w
+            _fsv.Add(ScaleType.Power, fsvGroupData[DriveRegs.VoltageFsv - fsvGroupAddress] * fsvGroupData[DriveRegs.CurrentFsv - fsvGroupAddress]);  // power in w
             _fsv.Add(ScaleType.Angle, 180.0);
         }
 

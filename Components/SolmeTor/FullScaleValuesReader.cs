@@ -35,7 +35,7 @@ namespace SolmeTor
         /// Call this before use. Until it runs, the start address and count are both zero, and no
         /// device-change notification is registered.
         /// </summary>
-        public void Init(ushort baseFullScaleValuesRegisterAddress = (ushort)DriveRegs.FrequencyFsv, ushort registersToReadCount = 5)
+        public void Init(ushort baseFullScaleValuesRegisterAddress = DriveRegs.FrequencyFsv, ushort registersToReadCount = 5)
         {
             _registerStartAddress = baseFullScaleValuesRegisterAddress;
             _registersToReadCount = registersToReadCount;

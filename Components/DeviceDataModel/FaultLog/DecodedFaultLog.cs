@@ -1354,13 +1354,13 @@ namespace DeviceDataModel.FaultLog
             // are negative and are mirrored through 65536.
             if (value < Q15_DIVISOR)
             {
-                returnValue = (doubleValue * fsv) / 32768;
+                returnValue = (doubleValue * fsv) / Q15_DIVISOR;
             }
             else
             {
                 // For example, with fsv 100 a raw value of 49152 gives -(65536 - 49152) * 100 /
                 // 32768 = -50.
-                returnValue = 0 - ((HI_WORD - doubleValue) * fsv) / 32768;
+                returnValue = 0 - ((HI_WORD - doubleValue) * fsv) / Q15_DIVISOR;
             }
 
             return returnValue;
@@ -1385,7 +1385,7 @@ namespace DeviceDataModel.FaultLog
             {
                 // The sign is restored by the distance to 65536. For example, with fsv 180 a raw
                 // value of 0xC000 gives -90.
-                returnValue = 0 - ((HI_WORD - doubleValue) * fsv) / 32768;
+                returnValue = 0 - ((HI_WORD - doubleValue) * fsv) / Q15_DIVISOR;
             }
 
             return returnValue;
@@ -1407,7 +1407,7 @@ namespace DeviceDataModel.FaultLog
             }
             else
             {
-                returnValue = 0 - ((HI_WORD - doubleValue) * fsv) / 32768;
+                returnValue = 0 - ((HI_WORD - doubleValue) * fsv) / Q15_DIVISOR;
             }
 
             return returnValue;
@@ -1425,11 +1425,11 @@ namespace DeviceDataModel.FaultLog
 
             if (value < Q15_DIVISOR)
             {
-                returnValue = (floatValue * fsv) / 32768;
+                returnValue = (floatValue * fsv) / Q15_DIVISOR;
             }
             else
             {
-                returnValue = 0 - ((HI_WORD - floatValue) * fsv) / 32768;
+                returnValue = 0 - ((HI_WORD - floatValue) * fsv) / Q15_DIVISOR;
             }
 
             return returnValue;

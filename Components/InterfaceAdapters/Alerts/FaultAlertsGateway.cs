@@ -167,9 +167,9 @@ namespace InterfaceAdapters.Alerts
                 AlertsData data = null;
                 lock(this)
                 {
-                    var alertData = (ushort)_alertDataLookup[ProcessingStage.BASIC_ALERT_DATA].RawData[0];
-                    var extendedData1 = (ushort)_alertDataLookup[ProcessingStage.EXTENDED_DATA1].RawData[0];
-                    var extendedData2 = (ushort)_alertDataLookup[ProcessingStage.EXTENDED_DATA2].RawData[0];
+                    var alertData = _alertDataLookup[ProcessingStage.BASIC_ALERT_DATA].RawData[0];
+                    var extendedData1 = _alertDataLookup[ProcessingStage.EXTENDED_DATA1].RawData[0];
+                    var extendedData2 = _alertDataLookup[ProcessingStage.EXTENDED_DATA2].RawData[0];
 
                     data = DecodeFaultData(alertData, extendedData1, extendedData2);
 

@@ -27,7 +27,7 @@ namespace PumpUpdater.DownloadFiles
             get
             {
                 // One file when only the bin file is present, two when there is also a dat file.
-                return _datFileReader == null ? (int)1 : 2;
+                return _datFileReader == null ? 1 : 2;
             }
         }
 

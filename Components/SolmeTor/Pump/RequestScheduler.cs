@@ -161,7 +161,7 @@ namespace SolmeTor.Pump
         public ITransaction InitMonitorTransaction()
         {
             // Throws if ActiveDevice is null, so a device must be set before polling begins.
-            _modbusTransaction = (ITransaction)_driver.StartTransaction(ActiveDevice.DeviceId,
+            _modbusTransaction = _driver.StartTransaction(ActiveDevice.DeviceId,
                 ActiveDevice.Channel, TransactionPriority.High, HandleDataReceivedFromPump, ErrorReceived);
 
             _monitoring = true;
