@@ -32,7 +32,6 @@ namespace ConnectionManager
         private volatile bool           _deviceDetectionInProgress;
 
         private CancellationTokenSource cancellationTokenSource;
-        private CancellationTokenSource detectDeviceCancellationTokenSource;
 
         public DeviceDetector(IAppSettingsConfig       configSettings, 
                               IAvailableDevices        availableDevices,
@@ -190,7 +189,6 @@ namespace ConnectionManager
             // exists.
             PerformingDeviceScan = false;
             cancellationTokenSource?.Cancel();
-            detectDeviceCancellationTokenSource?.Cancel();
         }
 
         //  Sort the given channels such that the priority channel is processed first

@@ -133,29 +133,7 @@ namespace InterfaceAdapters.Converters
             }
             else if (size != 0)
             {
-                byte[] buffer = new byte[((rawData.GetUpperBound(0) + 1) * 2)];
-
-                try
-                {
-                    Common.ByteArrayConverter.FromArrayU16(rawData, buffer, 0, true);
-                    Array.Reverse(buffer);
-
-                    byte[] tmpData = new byte[rawData.Length * 2];
-                    Common.ByteArrayConverter.FromArrayU16(rawData, tmpData, 0, true);
-
-                    int buffSize = tmpData.Length;
-                    char[] charBuffer = new char[buffSize];
-
-                    for (int i = 0; i < buffSize; ++i)
-                    {
-                        charBuffer[i] = (char)tmpData[i];
-                    }
-                    sNewValue = string.Format("{0}", CombineRegisters(rawData));
-                }
-                catch (Exception e)
-                {
-                    throw new Exception(e.Message);
-                }
+                sNewValue = string.Format("{0}", CombineRegisters(rawData));
             }
 
             // apply scale factor, if any
