@@ -505,7 +505,9 @@ namespace BrasaNex
         private void CommsDriverErrorReply()
         {
             // The reader is shut down on any driver error, which drops both handlers. A running
-            // identify or enumeration therefore never reaches its handler or the null end marker.
+            // enumeration is first given the null end marker, so its caller stops waiting; an
+            // identify has no way to report the failure.
+            _faultLogEntryHandler?.Invoke(null);
             Close();
         }
 

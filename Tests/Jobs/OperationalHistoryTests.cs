@@ -123,6 +123,48 @@ namespace Tests.Jobs
         }
 
         [Fact]
+        public async Task RegistersTheConfigurationGivesAsNumbers_LeaveTheNamedOnesAfterThemMapped()
+        {
+            using var pump = new ConnectedPump();
+            var (adapter, display, _) = Join(pump);
+            pump.Config.GetSequenceForActiveDevice(pump.Device, "Read User Configuration").Operations[0].Register = "16";
+            var history = pump.Config.GetExtendedHistoryParamsForActiveDevice(pump.Device).HistoryParams;
+            history[0].Register = pump.Config.DeviceParameterConfig.DeviceParameters.First(p => p.Identifier == "application_name").Register.ToString();
+            adapter.Setup(pump.Activate());
+            var file = Path.GetTempFileName();
+
+            Assert.True(Until.True(() => display.Values.Count == 21), string.Join(", ", display.Values));
+            await adapter.ReadExtendedHistory(file);
+
+            Assert.Contains("Pump Serial Number\tX2403001234", File.ReadAllLines(file).Select(line => line.TrimEnd('\0')));
+        }
+
+        [Fact]
+        public async Task ServiceModeIsLeft_AfterADeviceWithoutExtendedHistory_AndAfterAReadThatThrows()
+        {
+            using var pump = new ConnectedPump();
+            var (adapter, display, _) = Join(pump);
+            ushort[] ServiceKey() => ModbusStack.ReadRegisters(pump.Controller, pump.Line.Port, 94, 1);
+            adapter.Setup(pump.Activate());
+            Assert.True(Until.True(() => display.Values.Count == 21));
+
+            pump.Config.ExtendedHistorySequence.ExtendedHistory.Clear();
+            await adapter.ReadExtendedHistory(Path.GetTempFileName());
+            display.Values.Clear();
+            adapter.ReadHistory();
+
+            Assert.True(Until.True(() => display.Values.Count == 21), string.Join(", ", display.Values));
+            Assert.Equal(0, ServiceKey()[0]);
+
+            // A name that no user parameter has is left without a register, and reading it throws.
+            pump.Config.GetSequenceForActiveDevice(pump.Device, "Read User Configuration").Operations.Add(new DeviceDataModel.Operation { Name = "no_such_parameter", Type = "READ_HOLDING_REGISTERS", Length = 1 });
+            var reread = new OperationalHistoryGateway(new OperationalHistoryAccessor(pump.Controller, pump.Logger), pump.Config, new OperationalHistoryDataConverter(),
+                new ExtendedHistoryRecorder(), pump.Logger, new FullScaleValuesReader(pump.Controller, pump.Broker, pump.Logger));
+            Assert.ThrowsAny<System.Exception>(() => reread.ReadData(_ => { }, pump.Device));
+            Assert.True(Until.True(() => ServiceKey()[0] == 0));
+        }
+
+        [Fact]
         public async Task TheExtendedHistoryFileHoldsThePumpsValues_AndUnknownOnceThePumpIsSilent()
         {
             using var pump = new ConnectedPump();

@@ -59,9 +59,12 @@ namespace Tests.PumpData
             pump.ExpectSilence();
             pump.Line.StopPump();
             var entries = new BlockingCollection<FaultLogEntry>();
-            accessor.EnumerateLogEntries(entry => entries.Add(entry));
+            accessor.EnumerateLogEntries(entry => entries.Add(entry ?? new FaultLogEntry { Index = ushort.MaxValue }));
 
-            Assert.False(entries.TryTake(out _, 3000));
+            // Only the end marker arrives, so whoever waits for the log stops waiting.
+            Assert.True(entries.TryTake(out var end, 3000));
+            Assert.Equal(ushort.MaxValue, end.Index);
+            Assert.False(entries.TryTake(out _, 1000));
         }
     }
 }

@@ -151,32 +151,41 @@ namespace InterfaceAdapters.OperationalHistory
             if (activeDevice != null)
             {
                 _readingOperationalHistory = true;
-                // Writes the service key before any read. The flags set on either side let
-                // ReadData and ProcessExtendedHistoryRequest overlap without one of them clearing
-                // service mode while the other is still reading.
-                SetServiceMode(new ushort[] { 0x4801, 0x2956 }, activeDevice);
-
-                // The read sequence is resolved and attached to the accessor only once. Later
-                // calls reuse it, so register names are mapped to addresses only the first time.
-                if (_driverAccessor.Sequence == null)
+                try
                 {
-                    Sequence readSequence = _settingsConfigReader.GetSequenceForActiveDevice(_activeDevice, ResourceStrings.ReadUserConfig);
-                    ReplaceRegistersWithAddresses(readSequence);
-                    _driverAccessor.Sequence = readSequence;
-                }
+                    // Writes the service key before any read. The flags set on either side let
+                    // ReadData and ProcessExtendedHistoryRequest overlap without one of them clearing
+                    // service mode while the other is still reading.
+                    SetServiceMode(new ushort[] { 0x4801, 0x2956 }, activeDevice);
 
-                _dataAvailableHandler = dataAvailableHandler;
-                _driverAccessor.ReadOperationalHistoryData(DataAvailable, _activeDevice);
-                if (!_readingExtendedHistory)
+                    // The read sequence is resolved and attached to the accessor only once. Later
+                    // calls reuse it, so register names are mapped to addresses only the first time.
+                    if (_driverAccessor.Sequence == null)
+                    {
+                        Sequence readSequence = _settingsConfigReader.GetSequenceForActiveDevice(activeDevice, ResourceStrings.ReadUserConfig);
+                        ReplaceRegistersWithAddresses(readSequence);
+                        _driverAccessor.Sequence = readSequence;
+                    }
+
+                    _dataAvailableHandler = dataAvailableHandler;
+                    _driverAccessor.ReadOperationalHistoryData(DataAvailable, activeDevice);
+                }
+                finally
                 {
-                    // Service mode is cleared here only if no extended history read is running.
-                    // Otherwise that request clears it when it finishes.
-                    SetServiceMode(new ushort[] { 0x0000 }, activeDevice);
+                    // Lowered before the other flag is checked, and both under one lock, so of two
+                    // requests that finish together the last one clears service mode, even when
+                    // the read threw.
+                    lock (this)
+                    {
+                        _readingOperationalHistory = false;
+                        if (!_readingExtendedHistory)
+                        {
+                            // Service mode is cleared here only if no extended history read is running.
+                            // Otherwise that request clears it when it finishes.
+                            SetServiceMode(new ushort[] { 0x0000 }, activeDevice);
+                        }
+                    }
                 }
-
-                // Lowered only after the read and the optional service mode clear, so a concurrent
-                // extended history request can see that this read is still active.
-                _readingOperationalHistory = false;
             }
         }
 
@@ -196,26 +205,34 @@ namespace InterfaceAdapters.OperationalHistory
                 // Cleared so that this request can store values and write its own file.
                 _isExtendedHistoryWritten = false;
 
-                LoadExtendedHistoryParameterList();
-
-                // Without extended history parameters, service mode is never entered and nothing
-                // is read.
-                if (_extHistoryParams != null)
+                try
                 {
-                    SetServiceMode(new ushort[] { 0x4801, 0x2956 }, activeDevice);
-                    _driverAccessor.ExtendedHistory = _extHistoryParams;
-                    _driverAccessor.ReadExtendedHistoryData(DataAvailable, activeDevice);
-                    // Service mode is cleared only when no operational history read is still in
-                    // progress.
-                    if (!_readingOperationalHistory)
+                    LoadExtendedHistoryParameterList();
+
+                    // Without extended history parameters, service mode is never entered and nothing
+                    // is read.
+                    if (_extHistoryParams != null)
                     {
-                        SetServiceMode(new ushort[] { 0x0000 }, activeDevice);
+                        SetServiceMode(new ushort[] { 0x4801, 0x2956 }, activeDevice);
+                        _driverAccessor.ExtendedHistory = _extHistoryParams;
+                        _driverAccessor.ReadExtendedHistoryData(DataAvailable, activeDevice);
                     }
                 }
-
-                // Reset even when there were no parameters, so a later ReadData can clear service
-                // mode itself.
-                _readingExtendedHistory = false;
+                finally
+                {
+                    // Reset even when there were no parameters or the read threw, so a later
+                    // ReadData can clear service mode itself.
+                    lock (this)
+                    {
+                        _readingExtendedHistory = false;
+                        // Service mode is cleared only when no operational history read is still in
+                        // progress.
+                        if (_extHistoryParams != null && !_readingOperationalHistory)
+                        {
+                            SetServiceMode(new ushort[] { 0x0000 }, activeDevice);
+                        }
+                    }
+                }
             }
         }
 
@@ -241,8 +258,8 @@ namespace InterfaceAdapters.OperationalHistory
             foreach (Operation operation in sequence.Operations)
             {
                 int address;
-                // A register that already parses as a number ends the whole loop. The operations
-                // after it keep whatever register text they have.
+                // A register that already parses as a number is kept, and the operations after it
+                // are still mapped.
                 if (!int.TryParse(operation.Register, out address))
                 {
                     DataParamModel dataParam = _settingsConfigReader.UserParameters.GetDataParameter(operation.Name);
@@ -251,7 +268,7 @@ namespace InterfaceAdapters.OperationalHistory
                 }
                 else
                 {
-                    return;
+                    continue;
                 }
             }
         }
@@ -266,8 +283,8 @@ namespace InterfaceAdapters.OperationalHistory
             foreach (HistoryParams operation in sequence.HistoryParams)
             {
                 int address;
-                // Same rule as the read sequence: the first numeric register stops the mapping of
-                // the remaining history parameters.
+                // Same rule as the read sequence: a numeric register is kept, and the remaining
+                // history parameters are still mapped.
                 if (!int.TryParse(operation.Register, out address))
                 {
                     DeviceParameterProfile dataParam = _settingsConfigReader
@@ -281,7 +298,7 @@ namespace InterfaceAdapters.OperationalHistory
                 }
                 else
                 {
-                    return;
+                    continue;
                 }
             }
         }
@@ -307,7 +324,7 @@ namespace InterfaceAdapters.OperationalHistory
 
                     // Only registers listed in the extended history are stored, and only until the
                     // file has been written for this request.
-                    if (!_isExtendedHistoryWritten && _extHistoryParams.HistoryParams != null
+                    if (!_isExtendedHistoryWritten && _extHistoryParams?.HistoryParams != null
                         && _extHistoryParams.HistoryParams.Any(x => x.Register == parameter.RawAddress.ToString()))
                     {
                         // Verify this is an extended history parameter and write to file.
@@ -494,6 +511,11 @@ namespace InterfaceAdapters.OperationalHistory
                     // Loaded from configuration for the current device. Registers are converted to
                     // addresses before the names are queued.
                     _extHistoryParams = _settingsConfigReader.GetExtendedHistoryParamsForActiveDevice(_activeDevice);
+                    // A device without extended history has no parameters to load.
+                    if (_extHistoryParams == null)
+                    {
+                        return;
+                    }
                     ReadExtendedHistoryAddresses(_extHistoryParams);
 
                     foreach (HistoryParams operation in _extHistoryParams?.HistoryParams)
@@ -520,35 +542,41 @@ namespace InterfaceAdapters.OperationalHistory
         {
             _activeDevice = activeDevice;
 
-            // Service mode is entered before any parameter write and is cleared only after the
-            // store commands and the wait.
+            // Service mode is entered before any parameter write and is cleared after the store
+            // commands and the wait, or at once when a write throws; the store commands are then
+            // skipped.
             SetServiceMode(new ushort[] { 0x4801, 0x2956 }, activeDevice);
 
-            foreach (var parameter in data)
+            try
             {
-                ParameterMetaData parameterMetaData = _settingsConfigReader.GetParameterMetaData(parameter.paramName);
-                if (parameterMetaData == null)
+                foreach (var parameter in data)
                 {
-                    continue;
+                    ParameterMetaData parameterMetaData = _settingsConfigReader.GetParameterMetaData(parameter.paramName);
+                    if (parameterMetaData == null)
+                    {
+                        continue;
+                    }
+                    // Each value is written to the address given in the parameter metadata, in the
+                    // order the caller supplies.
+                    _driverAccessor.WriteData(parameterMetaData.Address, parameter.dataToWrite, activeDevice);
                 }
-                // Each value is written to the address given in the parameter metadata, in the
-                // order the caller supplies.
-                _driverAccessor.WriteData(parameterMetaData.Address, parameter.dataToWrite, activeDevice);
+
+                // The configuration store command follows all parameter writes, so every value written
+                // above is included.
+                _driverAccessor.WriteData(ConfigCommand, new ushort[] { StoreChangesValueKey1, StoreChangesValueKey2 }, activeDevice);
+                // The operational history store command is sent twice in a row, and both writes go
+                // through the accessor.
+                _driverAccessor.WriteData(ServiceCommand, new ushort[] { StoreOpHistoryKey2 }, activeDevice);
+                _driverAccessor.WriteData(ServiceCommand, new ushort[] { StoreOpHistoryKey2 }, activeDevice);
+
+                // Blocks the calling thread for 1.5 s between the store commands and clearing the
+                // service key.
+                Thread.Sleep(1500);
             }
-
-            // The configuration store command follows all parameter writes, so every value written
-            // above is included.
-            _driverAccessor.WriteData(ConfigCommand, new ushort[] { StoreChangesValueKey1, StoreChangesValueKey2 }, activeDevice);
-            // The operational history store command is sent twice in a row, and both writes go
-            // through the accessor.
-            _driverAccessor.WriteData(ServiceCommand, new ushort[] { StoreOpHistoryKey2 }, activeDevice);
-            _driverAccessor.WriteData(ServiceCommand, new ushort[] { StoreOpHistoryKey2 }, activeDevice);
-
-            // Blocks the calling thread for 1.5 s between the store commands and clearing the
-            // service key.
-            Thread.Sleep(1500);
-
-            SetServiceMode(new ushort[] { 0x0000 }, activeDevice);
+            finally
+            {
+                SetServiceMode(new ushort[] { 0x0000 }, activeDevice);
+            }
         }
 
         /// <summary>
