@@ -158,9 +158,7 @@ namespace Tests.Jobs
 
             // A name that no user parameter has is left without a register, and reading it throws.
             pump.Config.GetSequenceForActiveDevice(pump.Device, "Read User Configuration").Operations.Add(new DeviceDataModel.Operation { Name = "no_such_parameter", Type = "READ_HOLDING_REGISTERS", Length = 1 });
-            var reread = new OperationalHistoryGateway(new OperationalHistoryAccessor(pump.Controller, pump.Logger), pump.Config, new OperationalHistoryDataConverter(),
-                new ExtendedHistoryRecorder(), pump.Logger, new FullScaleValuesReader(pump.Controller, pump.Broker, pump.Logger));
-            Assert.ThrowsAny<System.Exception>(() => reread.ReadData(_ => { }, pump.Device));
+            Assert.ThrowsAny<System.Exception>(() => adapter.ReadHistory());
             Assert.True(Until.True(() => ServiceKey()[0] == 0));
         }
 
